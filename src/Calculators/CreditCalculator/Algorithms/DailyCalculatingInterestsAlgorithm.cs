@@ -1,0 +1,42 @@
+using System;
+using System.Linq;
+using Velletec.Library.Utils2.Calculators.Common;
+using Velletec.Library.Utils2.Calculators.InterestCalculator;
+
+namespace Velletec.Library.Utils2.Calculators.CreditCalculator.Algorithms
+{
+    internal class DailyCalculatingInterestsAlgorithm : AbstractCalculatingAmountOfInterestAlgorithm
+    {
+        protected override void RunAlgorithm(CreditSchedule creditSchedule, Rates rates)
+        {
+            rates.ResetActualRate();
+            Decimal remainingCapital = creditSchedule.AmountOfCredit;
+
+            Rates oddsRatesList = new Rates();
+            foreach (Rate rate in rates)
+            {
+                oddsRatesList.AddRate(new InterestRate(rate, MethodsOfCalculating.Yearly));
+            }
+
+            foreach (Installment installment in creditSchedule.Installments.OrderBy(p => p.No))
+            {
+                installment.AmountOfInterest = Math.Round(InterestCalculator.InterestCalculator.Calculate(
+                        oddsRatesList,
+                        null,
+                        remainingCapital,
+                        installment.Date.AddDays(-1),
+                        installment.NextInstallmentDate.AddDays(-1),
+                        false,
+                        new ChangesOfInterestCalculationList(),
+                        null,
+                        true,
+                        null,
+                        null,
+                        false)
+                        .AmountOfInterest, 2, MidpointRounding.AwayFromZero);
+
+                remainingCapital -= installment.AmountOfCapital.Value;
+            }
+        }
+    }
+}

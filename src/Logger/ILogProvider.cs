@@ -1,0 +1,12 @@
+using Velletec.AppHost.Common.Config;
+using Velletec.AppHost.Common;
+using System.Xml;
+namespace Velletec.Library.Utils2.Logger
+{
+   public interface ILogProvider
+   {
+      bool LogEvent(Event log);
+
+      void Initialize(XmlNode configuration);
+   }
+}

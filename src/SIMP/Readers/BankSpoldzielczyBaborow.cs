@@ -1,0 +1,91 @@
+using System;
+using System.Globalization;
+using System.IO;
+using System.Text.RegularExpressions;
+using System.Text;
+
+namespace Velletec.Library.Utils2.SIMP.Readers
+{
+    /// <summary>
+    /// Klasa służy do odczytu pliku w formacie SPÓDZ. BABORÓW.
+    /// </summary>
+    public class BankSpoldzielczyBaborow : AbstractReader
+    {
+        /// <inheritdoc />
+        public override void Initialize(string excerptFilePath)
+        {
+            if (string.IsNullOrEmpty(excerptFilePath))
+            {
+                throw new ArgumentNullException("excerptFilePath");
+            }
+
+            this.Excerpt = new Excerpt();
+
+            using (FileStream binaryReader = new FileStream(excerptFilePath, FileMode.Open, FileAccess.Read))
+            {
+                using (StreamReader reader = new StreamReader(binaryReader, Encoding.Default))
+                {
+                    string line;
+                    string virtualAccountNumber = null;
+
+                    while ((line = reader.ReadLine()) != null)
+                    {
+                        Match match = Regex.Match(line, @"^(?<Type>(111)|(222)),(?<Date>\d{8}),(?<Amount>\d{1,16}),(\d{8})?,(\d{8})?,""(?<ContributerAccountNumber>\d{26})?"",""(?<AccountNumber>\d{26})"",""(?<ContributerName_1>.*)\|(?<ContributerName_2>.*)\|(?<ContributerName_3>.*)\|(?<ContributerName_4>.*)"","".*"",(.{8}),(.{8}),""(?<Title_1>.*)\|(?<Title_2>.*)\|(?<Title_3>.*)\|(?<Title_4>.*)"",""(.*)?"",""(?<ReferenceNumber>\d{16})?"",""(.*)?"",""((?<VirtualAccountNumber>\d{26})?)\|\|\|\|\|""?");
+
+                        if (match.Success)
+                        {
+                            string type = match.Groups["Type"].Success ? match.Groups["Type"].Value : null;
+                            if (type != null)
+                            {
+                                Types positionType;
+                                switch (type)
+                                {
+                                    case "111":
+                                        positionType = Types.Credit;
+                                        break;
+                                    case "222":
+                                        positionType = Types.Charge;
+                                        break;
+                                    default:
+                                        this.Excerpt.LinesWithErrors.Add(line);
+                                        continue;
+                                }
+
+                                DateTime? dateOfDebiting = match.Groups["Date"].Success ? DateTime.ParseExact(match.Groups["Date"].Value, "yyyyMMdd", CultureInfo.InvariantCulture) : new DateTime?();
+                                ExcerptPosition position = new ExcerptPosition(positionType)
+                                {
+                                    AccountNumber = match.Groups["VirtualAccountNumber"].Success ? (virtualAccountNumber = match.Groups["VirtualAccountNumber"].Value) : match.Groups["AccountNumber"].Success ? match.Groups["AccountNumber"].Value : null,
+                                    Amount = match.Groups["Amount"].Success ? Convert.ToDecimal(match.Groups["Amount"].Value) / 100 : new decimal?(),
+                                    DateOfRecognition = dateOfDebiting,
+                                    ReferenceNumber = match.Groups["ReferenceNumber"].Success ? match.Groups["ReferenceNumber"].Value : null,
+                                    ContributerAccountNumber = match.Groups["ContributerAccountNumber"].Success ? match.Groups["ContributerAccountNumber"].Value : null,
+                                    ContributerName_1 = match.Groups["ContributerName_1"].Success ? match.Groups["ContributerName_1"].Value : null,
+                                    ContributerName_2 = match.Groups["ContributerName_2"].Success ? match.Groups["ContributerName_2"].Value : null,
+                                    ContributerName_3 = match.Groups["ContributerName_3"].Success ? match.Groups["ContributerName_3"].Value : null,
+                                    ContributerName_4 = match.Groups["ContributerName_4"].Success ? match.Groups["ContributerName_4"].Value : null,
+                                    Title_1 = match.Groups["Title_1"].Success ? match.Groups["Title_1"].Value : null,
+                                    Title_2 = match.Groups["Title_2"].Success ? match.Groups["Title_2"].Value : null,
+                                    Title_3 = match.Groups["Title_3"].Success ? match.Groups["Title_3"].Value : null,
+                                    Title_4 = match.Groups["Title_4"].Success ? match.Groups["Title_4"].Value : null,
+                                    DateOfDebiting = dateOfDebiting,
+                                };
+
+                                this.Excerpt.Positions.Add(position);
+                            }
+                        }
+                        else
+                        {
+                            this.Excerpt.LinesWithErrors.Add(line);
+                        }
+                    }
+
+                    if (this.Excerpt.Positions.Count > 0)
+                    {
+                        this.Excerpt.Header.GeneralAccountNumber = virtualAccountNumber;
+                        this.Excerpt.Header.CreationDate = this.Excerpt.Positions[0].DateOfDebiting;
+                    }
+                }
+            }
+        }
+    }
+}

@@ -1,0 +1,9 @@
+namespace Velletec.Library.Utils2.TemplateManager
+{
+   public class Fake
+   {
+      public Fake()
+      {
+      }
+   }
+}
