@@ -100,6 +100,11 @@ namespace Velletec.Library.Utils2
 
          for (char c = 'a'; c <= 'z'; c++)
          {
+            if (c == 'i' || c == 'o')
+            {
+               continue;
+            }
+
             zrodlo += c.ToString();
          }
 

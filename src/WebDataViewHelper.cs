@@ -37,12 +37,12 @@ namespace Velletec.Library.Utils2
          else if (byteCount < 1048576)
          {
             int szer = byteCount / 1024;
-            return szer.ToString() + "," + ((byteCount % 1024) / 100).ToString() + " KB";
+            return szer.ToString() + "," + ((byteCount % 1024) * 10 / 1024).ToString() + " KB";
          }
          else
          {
             int szer = byteCount / 1048576;
-            return szer.ToString() + "," + ((byteCount % 1048576) / 100000).ToString() + " MB";
+            return szer.ToString() + "," + ((byteCount % 1048576) * 10 / 1048576).ToString() + " MB";
          }
       }
 

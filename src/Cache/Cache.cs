@@ -59,7 +59,7 @@ namespace Velletec.Library.Utils2.Cache
                     tempCachedObject = _dictionaryCache[key];
                 }
 
-                if (TouchUsedObject)
+                if (TouchUsedObject && tempCachedObject.CreateDate + LifeExpectancy >= LastRequestTime)
                 {
                     tempCachedObject.CreateDate = LastRequestTime;
                 }

@@ -1,5 +1,3 @@
-using Velletec.AppHost.Common.Config;
-using Velletec.AppHost.Common;
 using System.Xml;
 namespace Velletec.Library.Utils2.Logger
 {

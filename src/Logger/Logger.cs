@@ -77,7 +77,7 @@ namespace Velletec.Library.Utils2.Logger
                 {
                     try
                     {
-                        isLogged = lpu.LogProvider.LogEvent(log);
+                        isLogged |= lpu.LogProvider.LogEvent(log);
                     }
                     catch { }
                 }

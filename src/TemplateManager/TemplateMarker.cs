@@ -23,6 +23,7 @@ namespace Velletec.Library.Utils2.TemplateManager
          else
          {
             _value = value;
+            _withValue = true;
          }
       }
 

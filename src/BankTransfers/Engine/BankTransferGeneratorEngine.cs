@@ -20,10 +20,11 @@ namespace Velletec.Library.Utils2.BankTransfers.Engine
         private SETIZTransferClass SETIZTransfer = null;
 
         /// <summary>
-        /// Konstruktor pusty
+        /// Konstruktor; każdy plik numeruje operacje od 1
         /// </summary>
         public BankTransferGeneratorEngine()
         {
+            Minibank24MoneyTransferClass.zerujLicznikOperacji();
         }
 
         /// <summary>

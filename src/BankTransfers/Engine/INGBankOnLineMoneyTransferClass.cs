@@ -26,6 +26,7 @@ namespace Velletec.Library.Utils2.BankTransfers.Engine
 				}
 				else
 				{
+					valueStr = value.Trim();
 					if (valueStr.Length == 19)
 					{
 						for(int i= 0; i< 8; i++)
@@ -63,6 +64,7 @@ namespace Velletec.Library.Utils2.BankTransfers.Engine
 				}
 				else
 				{
+					valueStr = value.Trim();
 					if (valueStr.StartsWith("10500028-") && valueStr.Length == 19)
 					{
 						mNumerRachunkuZleceniodawcy = valueStr;

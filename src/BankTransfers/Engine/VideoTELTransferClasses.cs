@@ -336,7 +336,7 @@ namespace Velletec.Library.Utils2.BankTransfers.Engine
 			int index = 1;
 			int startIndex = 0;
 
-			while (index < 4)
+			while (index < 5)
 			{
 				tmpStringBuilder.Append(zamienZnakiWStringuNaZnakiVideoTEL(znajdzLinie34(tmpString, ref startIndex)));
 

@@ -51,7 +51,7 @@ namespace Velletec.Library.Utils2.SIMP.Readers
 												ExcerptPosition excerptPosition = new ExcerptPosition(Types.Credit) {
 							AccountNumber = m.Groups["AccountNumber"].Success ? m.Groups["AccountNumber"].Value : null,
 							Amount = m.Groups["Amount"].Success ? (Convert.ToDecimal(m.Groups["Amount"].Value.Replace('.', ',')) / 100) : (Decimal?)null,
-							DateOfRecognition = m.Groups["DateOfRecognition"].Success ? Convert.ToDateTime(m.Groups["DateOfRecognition"].Value) : (DateTime?)null,
+							DateOfRecognition = m.Groups["DateOfDebiting"].Success ? (string.IsNullOrEmpty(m.Groups["DateOfDebiting"].Value) ? (DateTime?)null : Convert.ToDateTime(m.Groups["DateOfDebiting"].Value)) : (DateTime?)null,
 							ReferenceNumber = m.Groups["ReferenceNumber"].Success ? m.Groups["ReferenceNumber"].Value : null,
 							ContributerAccountNumber = m.Groups["ContributerAccountNumber"].Success ? m.Groups["ContributerAccountNumber"].Value : null,
 							ContributerName_1 = m.Groups["ContributerName_1"].Success ? m.Groups["ContributerName_1"].Value : null,

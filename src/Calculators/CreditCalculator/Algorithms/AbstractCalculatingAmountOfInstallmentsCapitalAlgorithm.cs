@@ -1,10 +1,11 @@
 using System;
 using System.Collections.Generic;
 using Velletec.Library.Utils2.Calculators.Common;
+using Velletec.Library.Utils2.Calculators.Common.Algorithms;
 
 namespace Velletec.Library.Utils2.Calculators.CreditCalculator.Algorithms
 {
-    internal abstract class AbstractCalculatingAmountOfInstallmentsCapitalAlgorithm
+    internal abstract class AbstractCalculatingAmountOfInstallmentsCapitalAlgorithm : AlgoritmFactory<AbstractCalculatingAmountOfInstallmentsCapitalAlgorithm, InstallmentTypes>
     {
         private static Dictionary<InstallmentTypes, Type> _calculatingAmountOfInstallmentsCapitalAlgorithms;
 

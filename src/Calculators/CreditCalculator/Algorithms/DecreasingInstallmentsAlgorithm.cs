@@ -4,7 +4,7 @@ using Velletec.Library.Utils2.Calculators.Common;
 
 namespace Velletec.Library.Utils2.Calculators.CreditCalculator.Algorithms
 {
-    [Algorithm(InstallmentTypes.DecreasingInstallments)]
+    [Algorithm(InstallmentTypes.Decreasing)]
     class DecreasingInstallmentsAlgorithm : AbstractCalculatingAmountOfInstallmentsCapitalAlgorithm
     {
         public override void CalculateAmountOfInstallmentsCapital(CreditSchedule creditSchedule, Rates rates)
@@ -17,7 +17,6 @@ namespace Velletec.Library.Utils2.Calculators.CreditCalculator.Algorithms
             rates.ResetActualRate();
 
             foreach (var installment in creditSchedule.Installments
-                .Where(p => !p.CapitalManualyChanged)
                 .OrderBy(p => p.No))
             {
                 rates.SetRateForDate(installment.Date);

@@ -4,7 +4,7 @@ using Velletec.Library.Utils2.Calculators.Common;
 
 namespace Velletec.Library.Utils2.Calculators.CreditCalculator.Algorithms
 {
-    [Algorithm(InstallmentTypes.EqualInstallments)]
+    [Algorithm(InstallmentTypes.Equal)]
     class EqualInstallmentsAlgorithm : AbstractCalculatingAmountOfInstallmentsCapitalAlgorithm
     {
         public override void CalculateAmountOfInstallmentsCapital(CreditSchedule creditSchedule, Rates rates)
@@ -40,6 +40,7 @@ namespace Velletec.Library.Utils2.Calculators.CreditCalculator.Algorithms
                 {
                     creditAmount = Convert.ToDouble(rest - installment.AmountOfCapital.Value);
                     countOfInstallments = creditSchedule.Installments.Count - installment.No;
+                    firstNoAfterChangedRates = installment.No + 1;
                 }
 
                 rest -= installment.AmountOfCapital.Value;

@@ -4,7 +4,7 @@ using Velletec.Library.Utils2.Calculators.Common;
 
 namespace Velletec.Library.Utils2.Calculators.CreditCalculator.Algorithms
 {
-    [Algorithm(CalculateInterestsTypes.MonthlyCalculatingInterests)]
+    [Algorithm(CalculateInterestsTypes.Monthly)]
     class MonthlyCalculatingInterestsAlgorithm : AbstractCalculatingAmountOfInterestAlgorithm
     {
         protected override void RunAlgorithm(CreditSchedule creditSchedule, Rates rates)

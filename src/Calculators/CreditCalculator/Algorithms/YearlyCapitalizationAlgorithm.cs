@@ -3,7 +3,7 @@ using Velletec.Library.Utils2.Calculators.Common;
 
 namespace Velletec.Library.Utils2.Calculators.CreditCalculator.Algorithms
 {
-    [Algorithm(CapitalizationTypes.YearlyCapitalization)]
+    [Algorithm(CapitalizationTypes.Yearly)]
     class YearlyCapitalizationAlgorithm : AbstractCreatingInstallmentsAlgorithm
     {
         protected override void RunAlgorithm(CreditSchedule creditSchedule, DateTime startTime, int durationInMonths)
