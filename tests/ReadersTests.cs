@@ -140,13 +140,15 @@ namespace Velletec.Library.Utils2.Tests
             return type + "," + date + "," + amount + ",10500099,10500099,\"" + ContributerNrb + "\",\"" + Nrb + "\",\"" + names + "\",\"|||\",10500099,10500099,\"" + titles + "\"," + tail;
         }
 
-        [Fact]
-        public void PKOBPElixir()
+        [Theory]
+        [InlineData(ReadersFactory.ReaderType.PKOBPElixir, "\",")]
+        [InlineData(ReadersFactory.ReaderType.BankSpoldzielczyBaborow, "|||||\"")]
+        public void PKOBPElixir_BankSpoldzielczyBaborow(ReadersFactory.ReaderType type, string end)
         {
             const string virtualNrb = "11105000991234560000000099";
-            var excerpt = Read(ReadersFactory.ReaderType.PKOBPElixir, Encoding.Default, "\r\n",
-                ElixirLine("111", "20230513", "250000", "Józef Ćwikła|Gęsia 7||", "Czynsz maj|||", "\"\",\"0000000000001201\",\"\",\"" + virtualNrb + "\","),
-                ElixirLine("222", "20230514", "7890", "Anna Żak|||", "Zwrot|||", "\"\",\"0000000000001202\",\"\",\"\","),
+            var excerpt = Read(type, Encoding.Default, "\r\n",
+                ElixirLine("111", "20230513", "250000", "Józef Ćwikła|Gęsia 7||", "Czynsz maj|||", "\"\",\"0000000000001201\",\"\",\"" + virtualNrb + end),
+                ElixirLine("222", "20230514", "7890", "Anna Żak|||", "Zwrot|||", "\"\",\"0000000000001202\",\"\",\"" + end),
                 "zła linia");
 
             Assert.Equal(virtualNrb, excerpt.Header.GeneralAccountNumber);
@@ -155,24 +157,6 @@ namespace Velletec.Library.Utils2.Tests
             AssertPosition(excerpt.Positions[0], Types.Credit, virtualNrb, 2500m, May13, May13, "Józef Ćwikła", "Czynsz maj");
             Assert.Equal("Gęsia 7", excerpt.Positions[0].ContributerName_2);
             Assert.Equal(ContributerNrb, excerpt.Positions[0].ContributerAccountNumber);
-            Assert.Equal("0000000000001201", excerpt.Positions[0].ReferenceNumber);
-            AssertPosition(excerpt.Positions[1], Types.Charge, Nrb, 78.90m, May14, May14, "Anna Żak", "Zwrot");
-            Assert.Equal(new[] { "zła linia" }, excerpt.LinesWithErrors);
-        }
-
-        [Fact]
-        public void BankSpoldzielczyBaborow()
-        {
-            const string virtualNrb = "11105000991234560000000099";
-            var excerpt = Read(ReadersFactory.ReaderType.BankSpoldzielczyBaborow, Encoding.Default, "\r\n",
-                ElixirLine("111", "20230513", "250000", "Józef Ćwikła|Gęsia 7||", "Czynsz maj|||", "\"\",\"0000000000001201\",\"\",\"" + virtualNrb + "|||||\""),
-                ElixirLine("222", "20230514", "7890", "Anna Żak|||", "Zwrot|||", "\"\",\"\",\"\",\"|||||\""),
-                "zła linia");
-
-            Assert.Equal(virtualNrb, excerpt.Header.GeneralAccountNumber);
-            Assert.Equal(May13, excerpt.Header.CreationDate);
-            Assert.Equal(2, excerpt.Positions.Count);
-            AssertPosition(excerpt.Positions[0], Types.Credit, virtualNrb, 2500m, May13, May13, "Józef Ćwikła", "Czynsz maj");
             Assert.Equal("0000000000001201", excerpt.Positions[0].ReferenceNumber);
             AssertPosition(excerpt.Positions[1], Types.Charge, Nrb, 78.90m, May14, May14, "Anna Żak", "Zwrot");
             Assert.Equal(new[] { "zła linia" }, excerpt.LinesWithErrors);
