@@ -36,9 +36,9 @@ namespace Velletec.Library.Utils2
             try
             {
                 // The amount is turned into grosze and truncated, so 0.019 counts as 1 gr. A zero
-                // or negative amount adds nothing. An amount too large for int throws before any
+                // or negative amount adds nothing. An amount too large to count throws before any
                 // count changes, and the catch swallows it.
-                int temp = (int)(val * 100);
+                long temp = (long)(val * 100);
 
                 for (int i = 0; i < money.Length; i++)
                 {
@@ -49,7 +49,7 @@ namespace Velletec.Library.Utils2
                         // then 2×20 gr and 1×5 gr.
                         if (temp / comp > 0)
                         {
-                            count[i] += (temp / comp);
+                            count[i] += checked((int)(temp / comp));
                             temp = temp % comp;
                         }
                     }

@@ -26,9 +26,10 @@ namespace Velletec.Library.Utils2
         {
             byte[] hash;
             StringBuilder output = new StringBuilder();
-            SHA1 algorithm = new SHA1CryptoServiceProvider();
-            
-            hash = algorithm.ComputeHash(data);
+            using (SHA1 algorithm = new SHA1CryptoServiceProvider())
+            {
+                hash = algorithm.ComputeHash(data);
+            }
 
             for (int i = 0; i < hash.Length; i++)
             {
@@ -48,9 +49,10 @@ namespace Velletec.Library.Utils2
             System.Buffer.BlockCopy(saltBytes, 0, saltedPassword, 0, saltBytes.Length); //łączymy sól z zakodowanym hasłem
             System.Buffer.BlockCopy(passwordBytes, 0, saltedPassword, saltBytes.Length, passwordBytes.Length);
 
-            System.Security.Cryptography.HashAlgorithm hashAlgorithm = System.Security.Cryptography.HashAlgorithm.Create("SHA1");
-
-            hashBytes = hashAlgorithm.ComputeHash(saltedPassword);
+            using (System.Security.Cryptography.HashAlgorithm hashAlgorithm = System.Security.Cryptography.HashAlgorithm.Create("SHA1"))
+            {
+                hashBytes = hashAlgorithm.ComputeHash(saltedPassword);
+            }
 
             return System.Convert.ToBase64String(hashBytes);
         }

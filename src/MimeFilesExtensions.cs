@@ -14,7 +14,7 @@ namespace Velletec.Library.Utils2
 			if (xPos == -1)
 				xExt = "";
 			else
-				xExt = fileName.Substring(xPos +1);
+				xExt = fileName.Substring(xPos +1).ToLower();
 
 			string xType;
 

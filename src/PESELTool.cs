@@ -19,9 +19,11 @@ namespace Velletec.Library.Utils2 {
 					
                 public PeselStatuses CheckChars() {
                     try {
-                        Int64.Parse(_pesel);
+                        Int64.Parse(_pesel, System.Globalization.NumberStyles.None);
                     } catch (FormatException) {
                         return PeselStatuses.InvalidChars;
+                    } catch (OverflowException) {
+                        // same cyfry; zbyt długi numer zgłasza CheckLength
                     }
                     return PeselStatuses.Valid;
                 }
@@ -130,6 +132,9 @@ namespace Velletec.Library.Utils2 {
                     } else if ( ( tempMonth > 60 ) && ( tempMonth < 73 ) ) {
                             month = tempMonth - 60;
                             year = tempYear + 2200;
+                    } else if ( ( tempMonth > 80 ) && ( tempMonth < 93 ) ) {
+                            month = tempMonth - 80;
+                            year = tempYear + 1800;
                     }else{
                         return PeselStatuses.InvalidDate;
                     }

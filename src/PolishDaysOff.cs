@@ -54,7 +54,7 @@ namespace Velletec.Library.Utils2 {
 		}
 		public int CountRegularDays {
 			get {
-				return (_to - _from).Days - CountDaysOff + 1;
+				return (_to.Date - _from.Date).Days - CountDaysOff + 1;
 			}
 		}
 
@@ -216,6 +216,10 @@ namespace Velletec.Library.Utils2 {
 
 			int K4 = (K1*19 + a)%30;
 			int K5 = (2*K2 + 4*K3 + 6*K4 + d)%7;
+			// wyjątki reguły Gaussa: 26 kwietnia staje się 19, a 25 kwietnia 18
+			if (K5 == 6 && (K4 == 29 || K4 == 28 && (11*a + 11)%30 < 19)) {
+				K5 -= 7;
+			}
 
 			DateTime dt = new DateTime( rok, 3, 22);
 			dt = dt.AddDays(K4+K5+1);

@@ -157,8 +157,10 @@ namespace Velletec.Library.Utils2
       private static string GenerateSafeChar(string zrodlo, int i)
       {
          byte[] value = new byte[4];
-         RNGCryptoServiceProvider csp = new RNGCryptoServiceProvider(zrodlo);
-         csp.GetBytes(value);
+         using (RNGCryptoServiceProvider csp = new RNGCryptoServiceProvider(zrodlo))
+         {
+            csp.GetBytes(value);
+         }
 
          return zrodlo[(int)(BitConverter.ToUInt32(value, 0) % (uint)zrodlo.Length)].ToString();
       }

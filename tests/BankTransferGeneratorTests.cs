@@ -135,6 +135,18 @@ namespace Velletec.Library.Utils2.Tests
             string line = Generate(transfers, payer, BankTransferFormat.INGBankOnLine, Encoding.Default).Single();
 
             Assert.Contains("\"10500028-1234567890\",\"10500028-9876543210\"", line);
+            var noDash = new List<SingleBankTransfer> { new SingleBankTransfer("1050002809876543210", "10500028", "ING", "Jan Kowalski", "Zwrot", 5m, Date) };
+            Assert.False(new BankTransferGenerator(noDash, payer, BankTransferFormat.INGBankOnLine).Generate(Path.GetTempFileName()));
+        }
+
+        [Fact]
+        public void Generate_CUIDuszniki_PayerWithoutDate_TakesTheTransferDates()
+        {
+            var payer = new Payer(PayerAccount, "PKO BP", null, "Spółdzielnia Mieszkaniowa", "ul. Długa 1", "Kłodzko", "57-300");
+
+            string[] lines = Generate(TwoTransfers(), payer, BankTransferFormat.CUIDuszniki, Encoding.GetEncoding("ISO-8859-2"));
+
+            Assert.Equal(2, lines.Count(l => l.Contains("15.03.2024")));
         }
     }
 }

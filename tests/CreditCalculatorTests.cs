@@ -113,5 +113,17 @@ namespace Velletec.Library.Utils2.Tests
 
             Assert.Throws<InvalidOperationException>(() => schedule.Installments[11].AmountOfCapital = 500m);
         }
+
+        [Fact]
+        public void Rates_StayInDateOrder_AndTheLastHoldsToTheEnd()
+        {
+            var rates = new Rates();
+            rates.AddRate(new Rate(new DateTime(2024, 1, 1), 0.05m));
+            rates.AddRates(new List<Rate> { new Rate(new DateTime(2023, 1, 1), 0.03m) });
+
+            Assert.Equal(new[] { 2023, 2024 }, rates.Select(p => p.DateFrom.Year));
+            Assert.True(System.Threading.Tasks.Task.Run(() => rates.SetRateForDate(DateTime.MaxValue)).Wait(TimeSpan.FromSeconds(20)));
+            Assert.Equal(0.05m, rates.ActualRate.Value);
+        }
     }
 }

@@ -43,7 +43,7 @@ namespace Velletec.Library.Utils2.Tests
         static void Configure(string providers, string usages)
         {
             var document = new XmlDocument();
-            document.LoadXml("<Logger><LogProviders>" + providers + "</LogProviders><LogEvents><add type=\"Error\">" + usages + "</add></LogEvents></Logger>");
+            document.LoadXml("<Logger><LogProviders><!-- dostawcy -->" + providers + "</LogProviders><LogEvents><!-- zdarzenia --><add type=\"Error\"><!-- użycia -->" + usages + "</add></LogEvents></Logger>");
             Logger.Logger.LoggerConfiguration = (LoggerConfiguration)new LoggerConfigurationReader().Create(null, null, document.DocumentElement);
         }
 

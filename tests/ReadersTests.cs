@@ -59,16 +59,18 @@ namespace Velletec.Library.Utils2.Tests
                 "<SIMP2>" + Nrb + ",2023-05-15",
                 Nrb + ",250000,C,PLN,2023-05-13,UZN,REF0001,,\"" + ContributerNrb + "\",\"Józef Ćwikła\",\"Gęsia 7\",\"\",\"\",\"Czynsz maj\",\"\",\"\",\"\",,,2023-05-12",
                 Nrb + ",7890,C,PLN,2023-05-14,UZN,REF0002,,\"\",\"Anna Żak\",\"\",\"\",\"\",\"Zaliczka\",\"lokal 5\",\"\",\"\",,,",
+                Nrb + ",12.50,C,PLN,2023-05-14,UZN,REF0003,,\"\",\"Anna Żak\",\"\",\"\",\"\",\"Odsetki\",\"\",\"\",\"\",,,",
                 "zła linia",
                 "</SIMP2>");
 
             Assert.Equal(Nrb.Substring(0, 24), excerpt.Header.GeneralAccountNumber);
             Assert.Equal(new DateTime(2023, 5, 15), excerpt.Header.CreationDate);
-            Assert.Equal(2, excerpt.Positions.Count);
+            Assert.Equal(3, excerpt.Positions.Count);
             AssertPosition(excerpt.Positions[0], Types.Credit, Nrb, 2500m, May13, new DateTime(2023, 5, 12), "Józef Ćwikła", "Czynsz maj");
             Assert.Equal(ContributerNrb, excerpt.Positions[0].ContributerAccountNumber);
             Assert.Equal("REF0001", excerpt.Positions[0].ReferenceNumber);
             Assert.Equal(78.90m, excerpt.Positions[1].Amount);
+            Assert.Equal(12.50m, excerpt.Positions[2].Amount);
             Assert.Null(excerpt.Positions[1].DateOfDebiting);
             Assert.Equal("lokal 5", excerpt.Positions[1].Title_2);
             Assert.Equal(new[] { "zła linia" }, excerpt.LinesWithErrors);
@@ -106,15 +108,17 @@ namespace Velletec.Library.Utils2.Tests
                 "<SIMP>" + Nrb + ",2023-05-15",
                 Nrb + ",250000,C,PLN,2023-05-13,UZN,REF0004,,\"" + ContributerNrb + "\",\"Józef Ćwikła\",\"\",\"\",\"\",\"Czynsz maj\",\"\",\"\",\"\",X",
                 Nrb + ",7890,C,PLN,2023-05-14,UZN,REF0005,,\"\",\"Anna Żak\",\"\",\"\",\"\",\"Zaliczka\",\"\",\"\",\"\",X",
+                Nrb + ",100,C,PLN,,UZN,REF0006,,\"\",\"Anna Żak\",\"\",\"\",\"\",\"Bez daty\",\"\",\"\",\"\",X",
                 "zła linia",
                 "</SIMP>");
 
             Assert.Equal(Nrb.Substring(0, 24), excerpt.Header.GeneralAccountNumber);
             Assert.Equal(new DateTime(2023, 5, 15), excerpt.Header.CreationDate);
-            Assert.Equal(2, excerpt.Positions.Count);
+            Assert.Equal(3, excerpt.Positions.Count);
             AssertPosition(excerpt.Positions[0], Types.Credit, Nrb, 2500m, May13, May13, "Józef Ćwikła", "Czynsz maj");
             Assert.Equal("REF0004", excerpt.Positions[0].ReferenceNumber);
             AssertPosition(excerpt.Positions[1], Types.Credit, Nrb, 78.90m, May14, May14, "Anna Żak", "Zaliczka");
+            Assert.Null(excerpt.Positions[2].DateOfRecognition);
             Assert.Equal(new[] { "zła linia" }, excerpt.LinesWithErrors);
         }
 
@@ -166,8 +170,8 @@ namespace Velletec.Library.Utils2.Tests
         public void PowislanskiBankSpoldzielczy()
         {
             var excerpt = Read(ReadersFactory.ReaderType.PowislanskiBankSpoldzielczy, Encoding.Default, "\r\n",
-                ElixirLine("110", "20230513", "250000", "Józef Ćwikła|Gęsia 7||", "Czynsz maj|||", "\"\",\"\",\"1201\",'\"" + Nrb + "|20230513\""),
-                ElixirLine("210", "20230514", "7890", "Anna Żak|||", "Zwrot|||", "\"\",\"\",\"1202\",'\"" + Nrb + "|20230514\""),
+                ElixirLine("110", "20230513", "250000", "Józef Ćwikła|Gęsia 7||", "Czynsz maj|||", "\"\",\"\",\"1201\",\"" + Nrb + "|20230513\""),
+                ElixirLine("210", "20230514", "7890", "Anna Żak|||", "Zwrot|||", "\"\",\"\",\"1202\",\"" + Nrb + "|20230514\""),
                 "zła linia");
 
             Assert.Equal(Nrb, excerpt.Header.GeneralAccountNumber);
@@ -203,14 +207,13 @@ namespace Velletec.Library.Utils2.Tests
                 ElixirLine("210", "20230514", "7890", "Anna Żak", "Zwrot|lokal 5", "\"\",\"\",\"1202\",\"" + Nrb + "|20230514\""),
                 "zła linia");
 
-            // Widawa swaps the two accounts: the position's account is the contributer's column.
-            Assert.Equal(ContributerNrb, excerpt.Header.GeneralAccountNumber);
+            Assert.Equal(Nrb, excerpt.Header.GeneralAccountNumber);
             Assert.Equal(May13, excerpt.Header.CreationDate);
             Assert.Equal(2, excerpt.Positions.Count);
-            AssertPosition(excerpt.Positions[0], Types.Credit, ContributerNrb, 2500m, May13, May13, "Józef Ćwikła", "Czynsz maj");
+            AssertPosition(excerpt.Positions[0], Types.Credit, Nrb, 2500m, May13, May13, "Józef Ćwikła", "Czynsz maj");
             Assert.Equal("Gęsia 7", excerpt.Positions[0].ContributerName_2);
-            Assert.Equal(Nrb, excerpt.Positions[0].ContributerAccountNumber);
-            AssertPosition(excerpt.Positions[1], Types.Charge, ContributerNrb, 78.90m, May14, May14, "Anna Żak", "Zwrot");
+            Assert.Equal(ContributerNrb, excerpt.Positions[0].ContributerAccountNumber);
+            AssertPosition(excerpt.Positions[1], Types.Charge, Nrb, 78.90m, May14, May14, "Anna Żak", "Zwrot");
             Assert.Equal("lokal 5", excerpt.Positions[1].Title_2);
             Assert.Equal(new[] { "zła linia" }, excerpt.LinesWithErrors);
         }
@@ -250,6 +253,8 @@ namespace Velletec.Library.Utils2.Tests
             Assert.Equal("1201", excerpt.Positions[0].ReferenceNumber);
             AssertPosition(excerpt.Positions[1], Types.Credit, Nrb, 78.90m, May14, May14, "Anna Zak", "Zaliczka");
             Assert.Equal(new[] { "zla linia" }, excerpt.LinesWithErrors);
+            Assert.Throws<Exception>(() => Read(ReadersFactory.ReaderType.BankBZWBK, Encoding.ASCII, "\r\n",
+                "1201|13052023|2500.00|Jozef Cwikla|" + ContributerNrb + "|" + Nrb + "|Czynsz maj", "S|250000"));
         }
 
         static string[] Mt942Entry(string date, string type, string amount, string title, string name, string account)
@@ -328,6 +333,16 @@ namespace Velletec.Library.Utils2.Tests
         public void AssecoMT940_NoStatementThrows()
         {
             Assert.Throws<Exception>(() => Read(ReadersFactory.ReaderType.AssecoMT940, Encoding.Default, "\r\n", "coś innego"));
+            // a statement cut off before its footer is rejected at once
+            var read = System.Threading.Tasks.Task.Run(() => Assert.Throws<Exception>(() => Read(ReadersFactory.ReaderType.AssecoMT940, Encoding.Default, "\r\n",
+                "{1:F01BANKPLPWAXXX0000000000}{2:O9401030230515BANKPLPWAXXXN}{4:",
+                ":20:230515/" + Nrb,
+                ":25:" + Nrb,
+                ":61:230513C2500,00FMSCNONREF          //0001",
+                ":86:Józef Ćwikła",
+                ":61:230514D78,90FMSCNONREF          //0002",
+                ":86:Anna Żak")));
+            Assert.True(read.Wait(TimeSpan.FromSeconds(20)));
         }
 
         [Fact]

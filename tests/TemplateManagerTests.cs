@@ -41,6 +41,7 @@ namespace Velletec.Library.Utils2.Tests
         }
 
         const string Map = @"<map>
+  <!-- szablony faktur -->
   <template type=""Velletec.Library.Utils2.Tests.Invoice"" subType=""mail"">
     <marker name=""{Numer}"" description=""Numer faktury"" propertyName=""Number""/>
     <marker name=""{Kwota ogółem}"" description=""Kwota"" propertyName=""Total""/>
@@ -73,6 +74,7 @@ namespace Velletec.Library.Utils2.Tests
 
             Assert.Equal("Faktura FV/7/2024: " + Invoice.Total + " / " + Invoice.Total + " / " + Invoice.Total, filled);
             Assert.Equal("Dotyczy FV/7/2024", TemplateManager.TemplateManager.GetFilledTemplate(typeof(Fake), "stopka", Invoice));
+            Assert.Equal("Dotyczy &lt;b&gt;FV&lt;/b&gt; &amp; co", TemplateManager.TemplateManager.GetFilledTemplate(typeof(Fake), "stopka", new Invoice { Number = "<b>FV</b> & co" }));
         }
 
         [Fact]

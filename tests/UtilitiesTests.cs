@@ -17,6 +17,8 @@ namespace Velletec.Library.Utils2.Tests
         [Theory]
         [InlineData("05231401231", PeselStatuses.Valid)]
         [InlineData("0523140123X", PeselStatuses.InvalidChars)]
+        [InlineData("+5231401231", PeselStatuses.InvalidChars)]
+        [InlineData("052314012310523140123105", PeselStatuses.InvalidLength)]
         [InlineData("0523140123", PeselStatuses.InvalidLength)]
         [InlineData("05231401232", PeselStatuses.InvalidCheckSum)]
         [InlineData("05131401238", PeselStatuses.InvalidDate)]
@@ -105,6 +107,8 @@ namespace Velletec.Library.Utils2.Tests
             Assert.Equal(20, withSaturdays.CountRegularDays);
             Assert.Equal(7, withoutSaturdays.CountDaysOff);
             Assert.Equal(24, withoutSaturdays.CountRegularDays);
+            // Monday afternoon to Tuesday morning: two whole working days
+            Assert.Equal(2, new PolishDaysOff(new DateTime(2024, 3, 4, 15, 0, 0), new DateTime(2024, 3, 5, 9, 0, 0)).CountRegularDays);
         }
     }
 
@@ -239,6 +243,7 @@ namespace Velletec.Library.Utils2.Tests
         {
             Assert.Equal("image/jpeg", MimeFilesExtensions.GetMIMEExtensionFromFileName("zdjecie.v1.jpg"));
             Assert.Equal("application/pdf", MimeFilesExtensions.GetMIMEExtensionFromFileName("faktura.pdf"));
+            Assert.Equal("application/pdf", MimeFilesExtensions.GetMIMEExtensionFromFileName("FAKTURA.PDF"));
             Assert.Equal("application/octet-stream", MimeFilesExtensions.GetMIMEExtensionFromFileName("plik"));
             Assert.Null(MimeFilesExtensions.GetMIMEExtensionFromFileName(null));
         }

@@ -12,7 +12,7 @@ namespace Velletec.Library.Utils2.BankTransfers
         private readonly BankTransferFormat _bankTransferFormat;
         private readonly BankTransferDataSet _bankTransferDataSet;
         private readonly Hashtable _additionalInfoHashTable;
-        private readonly DateTime _transferDate;
+        private readonly DateTime? _transferDate;
 
         private readonly Dictionary<int, string> _errors = new Dictionary<int, string>();
 
@@ -21,7 +21,7 @@ namespace Velletec.Library.Utils2.BankTransfers
             _bankTransferFormat = bankTransferFormat;
             _bankTransferDataSet = BuilTransfersDataSet(transfers, bankTransferFormat);
             _additionalInfoHashTable = BuildAdditionalInfoHashTable(payer, bankTransferFormat);
-            _transferDate = payer.TransferDate.Value;
+            _transferDate = payer.TransferDate;
         }
 
         public Dictionary<int, string> Errors
@@ -79,14 +79,15 @@ namespace Velletec.Library.Utils2.BankTransfers
                     _bankTransferFormat == BankTransferFormat.MilleniumESOBIG ||
                     _bankTransferFormat == BankTransferFormat.VideoTEL_pole12)
                 {
-                    transferOrderString = GetFormattedTransferDate(_transferDate, _bankTransferFormat) +
+                    transferOrderString = GetFormattedTransferDate(_transferDate.Value, _bankTransferFormat) +
                                           "\r\n" + transferOrderString;
                 }
 
                 Encoding targetFileEncoding = fileEncoding ?? GetDefaultFormatEncoding(_bankTransferFormat);
-                TextWriter writer =  new StreamWriter(targetFilePath, false, targetFileEncoding);
-                writer.Write(transferOrderString);
-                writer.Close();
+                using (TextWriter writer =  new StreamWriter(targetFilePath, false, targetFileEncoding))
+                {
+                    writer.Write(transferOrderString);
+                }
             }
             catch (IOException)
             {

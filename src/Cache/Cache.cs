@@ -172,7 +172,10 @@ namespace Velletec.Library.Utils2.Cache
         {
             try
             {
-                _dictionaryCache.Remove(key);
+                lock (_locker)
+                {
+                    _dictionaryCache.Remove(key);
+                }
             }
             catch
             {

@@ -67,13 +67,18 @@ namespace Velletec.Library.Utils2.Cache
                 throw new Exception("Key can not be null.");
             }
             string cacheKey = getCacheKey(key.GetType(), typeof(TValue));
+            object cache;
 
-            if (!_cacheList.ContainsKey(cacheKey))
+            lock (this)
             {
-                addCache<TValue>(cacheKey);
+                if (!_cacheList.ContainsKey(cacheKey))
+                {
+                    addCache<TValue>(cacheKey);
+                }
+                cache = _cacheList[cacheKey];
             }
 
-            return ((Cache<TValue>)_cacheList[cacheKey]).Get(key, forceRefresh);
+            return ((Cache<TValue>)cache).Get(key, forceRefresh);
         }
 
         public virtual TimeSpan? GetLifeTime<TValue>(object key)
@@ -83,13 +88,17 @@ namespace Velletec.Library.Utils2.Cache
                 throw new Exception("Key can not be null.");
             }
             string cacheKey = getCacheKey(key.GetType(), typeof(TValue));
+            object cache;
 
-            if (_cacheList.ContainsKey(cacheKey))
+            lock (this)
             {
-                return ((Cache<TValue>)_cacheList[cacheKey]).GetLifeTime(key);
+                if (!_cacheList.TryGetValue(cacheKey, out cache))
+                {
+                    return null;
+                }
             }
 
-            return null;
+            return ((Cache<TValue>)cache).GetLifeTime(key);
         }
 
         protected static string getCacheKey(Type keyType, Type valueType)
@@ -116,7 +125,7 @@ namespace Velletec.Library.Utils2.Cache
                     _cacheList.Add(cacheKey, new Cache<TValue>(tempCacheConfiguration.LifeExpectancy != null ? tempCacheConfiguration.LifeExpectancy.Value : DefaultCacheConfiguration.LifeExpectancy.Value,
                                                        tempCacheConfiguration.GarbageCollectorInterval != null ? tempCacheConfiguration.GarbageCollectorInterval.Value : DefaultCacheConfiguration.GarbageCollectorInterval.Value,
                                                        tempCacheConfiguration.ValueProvider != null ? tempCacheConfiguration.ValueProvider : DefaultCacheConfiguration.ValueProvider,
-                                                       tempCacheConfiguration.TouchUsedObject != null ? tempCacheConfiguration.TouchUsedObject.Value : DefaultCacheConfiguration.TouchUsedObject != null ? DefaultCacheConfiguration.TouchUsedObject.Value : false
+                                                       tempCacheConfiguration.TouchUsedObject != null ? tempCacheConfiguration.TouchUsedObject.Value : _defaultCacheConfiguration != null && _defaultCacheConfiguration.TouchUsedObject != null ? _defaultCacheConfiguration.TouchUsedObject.Value : false
                                                   ));
                 }
             }
@@ -129,19 +138,27 @@ namespace Velletec.Library.Utils2.Cache
                 throw new Exception("Key can not be null.");
             }
             string cacheKey = getCacheKey(key.GetType(), typeof(TValue));
+            object cache;
 
-            if (!_cacheList.ContainsKey(cacheKey))
+            lock (this)
             {
-                addCache<TValue>(cacheKey);
+                if (!_cacheList.ContainsKey(cacheKey))
+                {
+                    addCache<TValue>(cacheKey);
+                }
+                cache = _cacheList[cacheKey];
             }
 
-            ((Cache<TValue>)_cacheList[cacheKey]).Insert(key, value);
+            ((Cache<TValue>)cache).Insert(key, value);
         }
 
 
         public virtual void ClearCache()
         {
-            _cacheList.Clear();
+            lock (this)
+            {
+                _cacheList.Clear();
+            }
         }
 
         public virtual void ClearCache<TValue>(object key)
@@ -151,25 +168,32 @@ namespace Velletec.Library.Utils2.Cache
                 throw new Exception("Key can not be null.");
             }
             string cacheKey = getCacheKey(key.GetType(), typeof(TValue));
+            object cache;
 
-            if (!_cacheList.ContainsKey(cacheKey))
+            lock (this)
             {
-                return;
+                if (!_cacheList.TryGetValue(cacheKey, out cache))
+                {
+                    return;
+                }
             }
 
-            ((Cache<TValue>)_cacheList[cacheKey]).ClearFromCache(key);
+            ((Cache<TValue>)cache).ClearFromCache(key);
         }
 
         public virtual void ClearCache(Type dataObjecType, Type keyType)
         {
             string cacheKey = getCacheKey(keyType, dataObjecType);
 
-            if (!_cacheList.ContainsKey(cacheKey))
+            lock (this)
             {
-                return;
-            }
+                if (!_cacheList.ContainsKey(cacheKey))
+                {
+                    return;
+                }
 
-            _cacheList.Remove(cacheKey);
+                _cacheList.Remove(cacheKey);
+            }
         }
     }
 }

@@ -25,6 +25,7 @@ namespace Velletec.Library.Utils2.Logger
 
             foreach (XmlNode provider in providers.ChildNodes)
             {
+                if (provider.NodeType != XmlNodeType.Element) continue;
                 string providerName = provider.Attributes["name"].Value;
                 string providerType = provider.Attributes["type"].Value;
                 configuration.Providers[providerName] = GetLogProviderInstance(providerType, provider);
@@ -33,11 +34,13 @@ namespace Velletec.Library.Utils2.Logger
             XmlNode events = section.SelectSingleNode("LogEvents");
             foreach (XmlNode logEvent in events.ChildNodes)
             {
+                if (logEvent.NodeType != XmlNodeType.Element) continue;
                 string logType = logEvent.Attributes["type"].Value;
                 var logType2 = new List<LogProviderUsage>();
 
                 foreach (XmlNode p in logEvent.ChildNodes)
                 {
+                    if (p.NodeType != XmlNodeType.Element) continue;
                     string providerName = p.Attributes["providerName"].Value;
                     bool usedAlways = false;
 

@@ -64,6 +64,10 @@ namespace Velletec.Library.Utils2.Logger
             {
                 throw (new Exception("Unable to send log email. Please make sure that provider settings are correctly definied in web.config file.", e));
             }
+            finally
+            {
+                client.Dispose();
+            }
 
             return true;
         }

@@ -75,9 +75,9 @@ namespace Velletec.Library.Utils2.TemplateManager
 
          foreach (TemplateMarker marker in templateMarkerWithValueList)
          {
-            filledTemplate = filledTemplate.Replace(marker.Name, marker.Value == null ? "" : marker.Value);
-            filledTemplate = filledTemplate.Replace(HttpUtility.HtmlEncode(marker.Name), marker.Value == null ? "" : marker.Value);
-            filledTemplate = filledTemplate.Replace(marker.Name.Replace("ó", "&oacute;").Replace("Ó", "&Oacute;"), marker.Value == null ? "" : marker.Value);
+            filledTemplate = filledTemplate.Replace(marker.Name, marker.Value == null ? "" : HttpUtility.HtmlEncode(marker.Value));
+            filledTemplate = filledTemplate.Replace(HttpUtility.HtmlEncode(marker.Name), marker.Value == null ? "" : HttpUtility.HtmlEncode(marker.Value));
+            filledTemplate = filledTemplate.Replace(marker.Name.Replace("ó", "&oacute;").Replace("Ó", "&Oacute;"), marker.Value == null ? "" : HttpUtility.HtmlEncode(marker.Value));
          }
 
          return filledTemplate;

@@ -20,11 +20,13 @@ namespace Velletec.Library.Utils2.TemplateManager
 
          foreach(XmlNode templateNode in templateMarkersNodeList)
          {
+            if (templateNode.NodeType != XmlNodeType.Element) continue;
             List<TemplateMarker> templateMarkers = new List<TemplateMarker>();
-            string key = createMarkersKey(templateNode.Attributes["type"].Value, templateNode.Attributes["subType"].Value);
+            string key = createMarkersKey(templateNode.Attributes["type"].Value, templateNode.Attributes["subType"]?.Value);
 
             foreach(XmlNode templateMakerNode in templateNode)
             {
+               if (templateMakerNode.NodeType != XmlNodeType.Element) continue;
                string name = templateMakerNode.Attributes["name"].Value;
                string description = templateMakerNode.Attributes["description"].Value;
                string propertyName = templateMakerNode.Attributes["propertyName"].Value;
@@ -95,7 +97,7 @@ namespace Velletec.Library.Utils2.TemplateManager
 
       public virtual void SetTemplateMarkers(Type dataObjectType, string subType, List<TemplateMarker> templateMarkerList)
       {
-         if (!ReadOnly)
+         if (ReadOnly)
          {
             throw new Exception("Implemantation of XmlTemplateMapper is read-only.");
          }

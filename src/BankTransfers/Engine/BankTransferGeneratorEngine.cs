@@ -151,6 +151,7 @@ namespace Velletec.Library.Utils2.BankTransfers.Engine
             }
             if (sourceString == "")
             {
+                pozycjaPoczatkowa = -1;
                 return "";
             }
 

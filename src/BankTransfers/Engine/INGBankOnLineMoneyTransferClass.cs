@@ -27,7 +27,7 @@ namespace Velletec.Library.Utils2.BankTransfers.Engine
 				else
 				{
 					valueStr = value.Trim();
-					if (valueStr.Length == 19)
+					if (valueStr.Length == 19 && valueStr[8] == '-')
 					{
 						for(int i= 0; i< 8; i++)
 						{

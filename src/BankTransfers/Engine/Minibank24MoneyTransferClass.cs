@@ -200,7 +200,7 @@ namespace Velletec.Library.Utils2.BankTransfers.Engine
             get { return mNR_PACZKI; }       
             set
             {
-                if (value.Length < 3)
+                if (value.Length <= 3)
                 {
                     this.mNR_PACZKI = value;
                 }

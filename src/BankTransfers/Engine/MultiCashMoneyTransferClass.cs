@@ -165,6 +165,7 @@ namespace Velletec.Library.Utils2.BankTransfers.Engine
             }
             if (sourceString == "")
             {
+                startIndex = -1;
                 return "";
             }
 

@@ -19,8 +19,8 @@ namespace Velletec.Library.Utils2.BankTransfers.Engine
         private string mUznanie = "1";
         private string mPrzeglad = "0";
         private string mKodKontrahenta;
-        private string[] mTabelatKontrahent = new string[3];
-        private string[] mTabelaTytul = new string[3];
+        private string[] mTabelatKontrahent = new string[4];
+        private string[] mTabelaTytul = new string[4];
         public string KodWaluty { get { return mKodWaluty; } }
         public string RodzajOperacji { get { return mRodzajOperacji; } }
         public string TypOperacji { get { return mTypOperacji; } }

@@ -124,7 +124,7 @@ namespace Velletec.Library.Utils2.BankTransfers.Engine
 				string tmp = value.Trim().Replace("-", "").Replace(" ", "");
 				if(IdValidator.IsIBAN(tmp))
 					mNumerRachunkuZleceniodawcy = tmp;
-				else if(value.Length <= 35)
+				else if(tmp.Length <= 35)
 					mNumerRachunkuZleceniodawcy = tmp;
 				else
 					throw new TransferDataException("Nieprawidłowy numer rachunku nadawcy.\nPodana numer: " + value);
@@ -144,7 +144,7 @@ namespace Velletec.Library.Utils2.BankTransfers.Engine
 				string tmp = value.Trim().Replace("-", "").Replace(" ", "");
 				if(IdValidator.IsIBAN(tmp))
 					mNumerRachunkuKontrahenta = tmp;
-				else if(value.Length <= 35)
+				else if(tmp.Length <= 35)
 					mNumerRachunkuKontrahenta = tmp;
 				else
 					throw new TransferDataException("Nieprawidłowy numer rachunku beneficjenta.\nPodany numer: " + value);
@@ -371,7 +371,10 @@ namespace Velletec.Library.Utils2.BankTransfers.Engine
 			if (sourceString == null)
 				return null;
 			if (sourceString == "")
+			{
+				startIndex = -1;
 				return "";
+			}
 			//jesli tekst wyjściowy może być całością wyszukiwanego tekstu to po prostu go zwróć
 			if (sourceString.Length <= maxIndex + startIndex)
 			{

@@ -120,7 +120,7 @@ namespace Velletec.Library.Utils2.Calculators.Common
 
         public void AddRates(List<Rate> ratesList)
         {
-            ratesList.OrderBy(p => p.DateFrom).ToList().ForEach(p => _ratesList.AddLast(p));
+            ratesList.OrderBy(p => p.DateFrom).ToList().ForEach(p => AddRate(p));
         }
 
         public void SetNextRate()
@@ -131,7 +131,7 @@ namespace Velletec.Library.Utils2.Calculators.Common
         public bool SetRateForDate(DateTime date)
         {
             bool result = false;
-            while (NextRateDate <= date)
+            while (ActualRateNode.Next != null && NextRateDate <= date)
             {
                 result = true;
                 SetNextRate();

@@ -35,7 +35,7 @@ namespace Velletec.Library.Utils2.SIMP.Readers
                     string regex_MainHeader = "\\{4:[\\r\\n]+"  //naglowek
                         + ":20:(?<CreationDate>\\d{6})/(?<GeneralAccountNumber>.*?)[\\r\\n]+"   // data wyciagu/nr rachunku
                         + ":25:(?<AccountNumber>[\\d\\s]{26,32}?)[\\r\\n]+";  //nr rachunku
-                    string regex_Content = "(.*\\s)+?";   // tresc
+                    string regex_Content = "[\\s\\S]*?\\s";   // tresc
                     string regex_Footer = "-}";
                     string regex = regex_HeaderRow + regex_OOP + regex_MainHeader + regex_Content + regex_Footer;
 

@@ -27,7 +27,7 @@ namespace Velletec.Library.Utils2.SIMP.Readers
                 {
                     string line = reader.ReadLine();
 
-                    Match match = Regex.Match(line, @"^K|\d{8}\d{8}|\d{1,8}|\d+\.\d{2}|\d{1,6}$");
+                    Match match = Regex.Match(line ?? "", @"^K\|\d{8}\d{8}\|\d{1,8}\|\d+\.\d{2}\|\d{1,6}$");
 
                     if (!match.Success)
                     {
@@ -73,7 +73,7 @@ namespace Velletec.Library.Utils2.SIMP.Readers
                         }
                     }
 
-                    match = Regex.Match(line, @"^S|\d{1,15}$");
+                    match = Regex.Match(line ?? "", @"^S\|\d{1,15}$");
                     if (!match.Success)
                     {
                         throw new Exception("Błędny nagłówek pliku");

@@ -89,7 +89,7 @@ namespace Velletec.Library.Utils2.SIMP.Readers
                                 Title_2 = match.Groups["Title_2"].Success ? match.Groups["Title_2"].Value : null,
                                 Title_3 = match.Groups["Title_3"].Success ? match.Groups["Title_3"].Value : null,
                                 Title_4 = match.Groups["Title_4"].Success ? match.Groups["Title_4"].Value : null,
-                                DateOfDebiting = match.Groups["DateOfDebiting"].Success ? DateTime.ParseExact(string.Format("{0}{1}", dateOfRecognition.Value.Year.ToString() , match.Groups["DateOfDebiting"].Value), "yyyyMMdd", CultureInfo.InvariantCulture) : new DateTime?(),
+                                DateOfDebiting = match.Groups["DateOfDebiting"].Success ? DateTime.ParseExact(string.Format("{0}{1}", dateOfRecognition.Value.Month == 12 && match.Groups["DateOfDebiting"].Value.StartsWith("01") ? dateOfRecognition.Value.Year + 1 : dateOfRecognition.Value.Year, match.Groups["DateOfDebiting"].Value), "yyyyMMdd", CultureInfo.InvariantCulture) : new DateTime?(),
                             };
 
                             this.Excerpt.Positions.Add(position);

@@ -51,11 +51,11 @@ namespace Velletec.Library.Utils2.SIMP.Readers
 
                         ExcerptPosition excerptPosition = new ExcerptPosition(type)
                         {
-                            AccountNumber = match.Groups["ContributerAccountNumber"].Success ? match.Groups["ContributerAccountNumber"].Value : null,
+                            AccountNumber = match.Groups["AccountNumber"].Success ? match.Groups["AccountNumber"].Value : null,
                             Amount = match.Groups["Amount"].Success ? (decimal?)Convert.ToDecimal(match.Groups["Amount"].Value) / 100 : null,
                             DateOfRecognition = dateOfRecognition,
                             ReferenceNumber = null,
-                            ContributerAccountNumber = match.Groups["AccountNumber"].Success ? match.Groups["AccountNumber"].Value : null,
+                            ContributerAccountNumber = match.Groups["ContributerAccountNumber"].Success ? match.Groups["ContributerAccountNumber"].Value : null,
                             ContributerName_1 = match.Groups["ContributerName_1"].Success ? match.Groups["ContributerName_1"].Value : null,
                             ContributerName_2 = match.Groups["ContributerName_2"].Success ? match.Groups["ContributerName_2"].Value : null,
                             ContributerName_3 = match.Groups["ContributerName_3"].Success ? match.Groups["ContributerName_3"].Value : null,

@@ -28,7 +28,7 @@ namespace Velletec.Library.Utils2.SIMP.Readers
 					Match m = null;
 					String line = reader.ReadLine();
 
-					m = Regex.Match(line, @"^<SIMP2>(?<OgolneNRB>\d{26}),(?<DataWyciagu>\d{2,4}-\d{2}-\d{2})$");
+					m = Regex.Match(line ?? "", @"^<SIMP2>(?<OgolneNRB>\d{26}),(?<DataWyciagu>\d{2,4}-\d{2}-\d{2})$");
 					if (m.Success)
 					{
 						this.Excerpt.Header.GeneralAccountNumber = m.Groups["OgolneNRB"].Success ? m.Groups["OgolneNRB"].Value.Substring(0, 24) : null;
@@ -46,7 +46,7 @@ namespace Velletec.Library.Utils2.SIMP.Readers
 						{
 												ExcerptPosition excerptPosition = new ExcerptPosition(Types.Credit) {
 							AccountNumber = m.Groups["AccountNumber"].Success ? m.Groups["AccountNumber"].Value : null,
-							Amount = m.Groups["Amount"].Success ? (Convert.ToDecimal(m.Groups["Amount"].Value.Replace('.', ',')) / 100) : (Decimal?)null,
+							Amount = m.Groups["Amount"].Success ? (Convert.ToDecimal(m.Groups["Amount"].Value.Replace('.', ',')) / (m.Groups[1].Success ? 1 : 100)) : (Decimal?)null,
 							DateOfRecognition = m.Groups["DateOfRecognition"].Success ? Convert.ToDateTime(m.Groups["DateOfRecognition"].Value) : (DateTime?)null,
 							ReferenceNumber = m.Groups["ReferenceNumber"].Success ? m.Groups["ReferenceNumber"].Value : null,
 							ContributerAccountNumber = m.Groups["ContributerAccountNumber"].Success ? m.Groups["ContributerAccountNumber"].Value : null,

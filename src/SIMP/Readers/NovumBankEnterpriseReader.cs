@@ -27,7 +27,7 @@ namespace Velletec.Library.Utils2.SIMP.Readers
 					Match m = null;
 					String line = reader.ReadLine();
 
-					m = Regex.Match(line, @"^<SIMP[2]?>(?<OgolneNRB>\d{26}),(?<DataWyciagu>\d{2,4}-\d{2}-\d{2})$");
+					m = Regex.Match(line ?? "", @"^<SIMP[2]?>(?<OgolneNRB>\d{26}),(?<DataWyciagu>\d{2,4}-\d{2}-\d{2})$");
 					if (m.Success)
 					{
 						this.Excerpt.Header.GeneralAccountNumber = m.Groups["OgolneNRB"].Success ? m.Groups["OgolneNRB"].Value.Substring(0, 24) : null;

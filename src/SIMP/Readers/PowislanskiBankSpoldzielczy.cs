@@ -33,7 +33,7 @@ namespace Velletec.Library.Utils2.SIMP.Readers
                     String line = null;
                     while ((line = reader.ReadLine()) != null)
                     {
-                       Match m = Regex.Match(line, @"^(?<Type>(110)|(210)),\d{8},(?<Amount>\d{1,15}),(0|\d{8}),(0|\d{8}),""(?<ContributerAccountNumber>\d{26})?"",""(?<AccountNumber>\d{26})"",""(?<ContributerName_1>.{0,35})\|(?<ContributerName_2>.{0,35})\|(?<ContributerName_3>.{0,35})\|(?<ContributerName_4>.{0,35})"","".{0,35}\|.{0,35}\|.{0,35}\|.{0,35}"",(0|\d{8}),(0|\d{8}),""(?<Title_1>.{0,35})\|(?<Title_2>.{0,35})\|(?<Title_3>.{0,35})\|(?<Title_4>.{0,35})"","""","""",""\d+"",'""\d{26}\|(?<Date>\d{8})""");
+                       Match m = Regex.Match(line, @"^(?<Type>(110)|(210)),\d{8},(?<Amount>\d{1,15}),(0|\d{8}),(0|\d{8}),""(?<ContributerAccountNumber>\d{26})?"",""(?<AccountNumber>\d{26})"",""(?<ContributerName_1>.{0,35})\|(?<ContributerName_2>.{0,35})\|(?<ContributerName_3>.{0,35})\|(?<ContributerName_4>.{0,35})"","".{0,35}\|.{0,35}\|.{0,35}\|.{0,35}"",(0|\d{8}),(0|\d{8}),""(?<Title_1>.{0,35})\|(?<Title_2>.{0,35})\|(?<Title_3>.{0,35})\|(?<Title_4>.{0,35})"","""","""",""\d+"",""\d{26}\|(?<Date>\d{8})""");
                        if (m.Success)
                         {
                             String type = m.Groups["Type"].Success ? m.Groups["Type"].Value : null;

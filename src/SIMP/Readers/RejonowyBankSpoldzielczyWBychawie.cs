@@ -26,7 +26,7 @@ namespace Velletec.Library.Utils2.SIMP.Readers
             {
                // Wiersz początkowy
                string line = sr.ReadLine();
-               Match startLineMatch = Regex.Match(line, @"^<SIMP>(?<OgolneNRB>\d{26}),(?<DataWyciagu>\d{2,4}-\d{2}-\d{2})$");
+               Match startLineMatch = Regex.Match(line ?? "", @"^<SIMP>(?<OgolneNRB>\d{26}),(?<DataWyciagu>\d{2,4}-\d{2}-\d{2})$");
                if (startLineMatch.Success)
                {
                   this.Excerpt.Header.GeneralAccountNumber = startLineMatch.Groups["OgolneNRB"].Success ? startLineMatch.Groups["OgolneNRB"].Value.Substring(0, 24) : null;
@@ -63,7 +63,7 @@ C,
 .$", RegexOptions.IgnorePatternWhitespace);
                   if (match.Success)
                   {
-                     DateTime? dateOfRecognition = match.Groups["DateOfRecognition"].Success ? (DateTime?)Convert.ToDateTime(match.Groups["DateOfRecognition"].Value) : null;
+                     DateTime? dateOfRecognition = match.Groups["DateOfRecognition"].Success && match.Groups["DateOfRecognition"].Value != "" ? (DateTime?)Convert.ToDateTime(match.Groups["DateOfRecognition"].Value) : null;
 
                      ExcerptPosition position = new ExcerptPosition(Types.Credit);
 
