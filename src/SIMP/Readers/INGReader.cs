@@ -46,6 +46,7 @@ namespace Velletec.Library.Utils2.SIMP.Readers
 						{
 												ExcerptPosition excerptPosition = new ExcerptPosition(Types.Credit) {
 							AccountNumber = m.Groups["AccountNumber"].Success ? m.Groups["AccountNumber"].Value : null,
+							// kwota z częścią dziesiętną (grupa 1) jest w złotych, bez niej w groszach
 							Amount = m.Groups["Amount"].Success ? (Convert.ToDecimal(m.Groups["Amount"].Value.Replace('.', ',')) / (m.Groups[1].Success ? 1 : 100)) : (Decimal?)null,
 							DateOfRecognition = m.Groups["DateOfRecognition"].Success ? Convert.ToDateTime(m.Groups["DateOfRecognition"].Value) : (DateTime?)null,
 							ReferenceNumber = m.Groups["ReferenceNumber"].Success ? m.Groups["ReferenceNumber"].Value : null,
