@@ -372,8 +372,7 @@ namespace Velletec.Library.Utils2.BankTransfers.Engine
 				byte[] outputBytes = Encoding.Convert(initialEncoding, encoding852, inputBytes);
 				char[] resultChars = new char[encoding852.GetCharCount(outputBytes, 0, outputBytes.Length)];
 				encoding852.GetChars(outputBytes, 0, outputBytes.Length, resultChars, 0);
-				string resultString = new string(resultChars);
-				return resultString;
+				return new string(resultChars);
 			}
 			catch(Exception ex)
 			{

@@ -31,12 +31,12 @@ namespace Velletec.Library.Utils2.BankTransfers.Engine
 					{
 						for(int i= 0; i< 8; i++)
 						{
-							if(!Char.IsDigit(Char.Parse(valueStr.Substring(i,1))))
+							if(!Char.IsDigit(valueStr[i]))
 								throw new TransferDataException("Numer rachunku kontrahenta jest niepoprawny");
 						}
 						for(int i= 9; i< 19; i++)
 						{
-							if(!Char.IsDigit(Char.Parse(valueStr.Substring(i,1))))
+							if(!Char.IsDigit(valueStr[i]))
 								throw new TransferDataException("Numer rachunku kontrahenta jest niepoprawny");
 						}
 						mNumerRachunkuKontrahenta = valueStr;

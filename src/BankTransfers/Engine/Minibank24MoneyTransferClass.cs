@@ -40,7 +40,7 @@ namespace Velletec.Library.Utils2.BankTransfers.Engine
                             case (7):
                                 break;
                             default:
-                                if (!Char.IsDigit(Char.Parse(value.Substring(i, 1))))
+                                if (!Char.IsDigit(value[i]))
                                 {
                                     throw new TransferDataException(
                                         "Nieprawidłowy format daty wykonania operacji.\nWpisana data: " +
@@ -447,8 +447,7 @@ namespace Velletec.Library.Utils2.BankTransfers.Engine
 
         private int polskieZnaczki(String source)
         {
-            string _temp = source;
-            switch (_temp)
+            switch (source)
             {
                 case "?":
                     return 63;

@@ -285,7 +285,7 @@ namespace Velletec.Library.Utils2.BankTransfers.Engine
 
         public override string ToString()
         {
-            System.Text.StringBuilder query = new StringBuilder();
+            StringBuilder query = new StringBuilder();
             query.Append(',');
             query.Append(',');
             if (NumerRachunkuZleceniodawcy != null && NumerRachunkuZleceniodawcy != "")
@@ -349,7 +349,7 @@ namespace Velletec.Library.Utils2.BankTransfers.Engine
             {
                 if (TabelaTytul[0].Length <= 35)
                 {
-                    query.Append(TabelaTytul[0].ToString().Trim());
+                    query.Append(TabelaTytul[0].Trim());
                 }
                 else
                     throw new TransferDataException("Nieprawidłowa długość pierwszej części tytułu. ");
@@ -359,7 +359,7 @@ namespace Velletec.Library.Utils2.BankTransfers.Engine
             {
                 if (TabelaTytul[1].Length <= 35)
                 {
-                    query.Append(TabelaTytul[1].ToString().Trim());
+                    query.Append(TabelaTytul[1].Trim());
                 }
                 else
                     throw new TransferDataException("Nieprawidłowa długość drugiej części tytułu. ");
@@ -369,7 +369,7 @@ namespace Velletec.Library.Utils2.BankTransfers.Engine
             {
                 if (TabelaTytul[2].Length <= 35)
                 {
-                    query.Append(TabelaTytul[2].ToString().Trim());
+                    query.Append(TabelaTytul[2].Trim());
                 }
                 else
                     throw new TransferDataException("Nieprawidłowa długość trzeciej części tytułu. ");
@@ -379,7 +379,7 @@ namespace Velletec.Library.Utils2.BankTransfers.Engine
             {
                 if (TabelaTytul[3].Length <= 35)
                 {
-                    query.Append(TabelaTytul[3].ToString().Trim());
+                    query.Append(TabelaTytul[3].Trim());
                 }
                 else
                     throw new TransferDataException("Nieprawidłowa długość czwartej części tytułu. ");
@@ -484,7 +484,7 @@ namespace Velletec.Library.Utils2.BankTransfers.Engine
             {
                 if (TabelaKontrahent[0].Length <= 35)
                 {
-                    query.Append(TabelaKontrahent[0].ToString().Trim());
+                    query.Append(TabelaKontrahent[0].Trim());
                     query.Append(',');
                 }
                 else
@@ -494,7 +494,7 @@ namespace Velletec.Library.Utils2.BankTransfers.Engine
             {
                 if (TabelaKontrahent[1].Length <= 35)
                 {
-                    query.Append(TabelaKontrahent[1].ToString().Trim());
+                    query.Append(TabelaKontrahent[1].Trim());
                     query.Append(',');
                 }
                 else
@@ -504,7 +504,7 @@ namespace Velletec.Library.Utils2.BankTransfers.Engine
             {
                 if (TabelaKontrahent[2].Length <= 35)
                 {
-                    query.Append(TabelaKontrahent[2].ToString().Trim());
+                    query.Append(TabelaKontrahent[2].Trim());
                     query.Append(',');
                 }
                 else
@@ -514,7 +514,7 @@ namespace Velletec.Library.Utils2.BankTransfers.Engine
             {
                 if (TabelaKontrahent[3].Length <= 35)
                 {
-                    query.Append(TabelaKontrahent[3].ToString().Trim());
+                    query.Append(TabelaKontrahent[3].Trim());
                     query.Append(',');
                 }
                 else

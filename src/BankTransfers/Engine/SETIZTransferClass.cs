@@ -249,7 +249,7 @@ namespace Velletec.Library.Utils2.BankTransfers.Engine
 
         public override string ToString()
         {
-            System.Text.StringBuilder query = new StringBuilder();
+            StringBuilder query = new StringBuilder();
             if (Kwota != null && Kwota != "")
                 query.Append("\"" + Kwota + "\"");
             else throw new TransferDataException("Nie podano kwoty przelewu!!!");
@@ -279,7 +279,7 @@ namespace Velletec.Library.Utils2.BankTransfers.Engine
             {
                 if (TabelaKontrahent[0].Length <= 35)
                 {
-                    query.Append("\"" + TabelaKontrahent[0].ToString().Trim() + "\"");
+                    query.Append("\"" + TabelaKontrahent[0].Trim() + "\"");
                 }
                 else
                     throw new TransferDataException("Nieprawidłowa długość pierwszej części danych kontrahenta. ");
@@ -322,7 +322,7 @@ namespace Velletec.Library.Utils2.BankTransfers.Engine
             {
                 if (TabelaKontrahent[1].Length <= 35)
                 {
-                    query.Append("\"" + TabelaKontrahent[1].ToString().Trim() + "\"");
+                    query.Append("\"" + TabelaKontrahent[1].Trim() + "\"");
                 }
                 else
                     throw new TransferDataException("Nieprawidłowa długość drugiej części danych kontrahenta. ");
@@ -333,7 +333,7 @@ namespace Velletec.Library.Utils2.BankTransfers.Engine
             {
                 if (TabelaKontrahent[2].Length <= 35)
                 {
-                    query.Append("\"" + TabelaKontrahent[2].ToString().Trim() + "\"");
+                    query.Append("\"" + TabelaKontrahent[2].Trim() + "\"");
                 }
                 else
                     throw new TransferDataException("Nieprawidłowa długość trzeciej części danych kontrahenta. ");

@@ -309,8 +309,7 @@ namespace Velletec.Library.Utils2.BankTransfers.Engine
 		/// </summary>
 		private string zamienZnakiWStringuNaZnakiVideoTEL(string sourceString)
 		{
-			string tmpString = sourceString.Replace("\"", "\"\"").Replace("\n","???");
-			return tmpString;
+			return sourceString.Replace("\"", "\"\"").Replace("\n","???");
 		}
 
 		/// <summary>
@@ -493,7 +492,7 @@ namespace Velletec.Library.Utils2.BankTransfers.Engine
 					_sb.Append(znajdzLinie34(NazwaRachunkuBeneficjenta, ref tmpIndex));
 				}
 				else
-					_sb.Append(NazwaRachunkuBeneficjenta.Substring(0 , NazwaRachunkuBeneficjenta.Length));
+					_sb.Append(NazwaRachunkuBeneficjenta);
 			}
 			else
 				throw new TransferDataException("Brak nazwy rachunku beneficjenta, nie pozwala utowrzyć w systemie VideoTEL nazwy klienta, do której dopisane zostaną rachunki beneficjenta.");
@@ -693,7 +692,7 @@ namespace Velletec.Library.Utils2.BankTransfers.Engine
 					_sb.Append(znajdzLinie34(NazwaRachunkuBeneficjenta, ref tmpIndex));
 				}
 				else
-					_sb.Append(NazwaRachunkuBeneficjenta.Substring(0 , NazwaRachunkuBeneficjenta.Length));
+					_sb.Append(NazwaRachunkuBeneficjenta);
 			}
 			else
 				throw new TransferDataException("Brak nazwy rachunku beneficjenta, nie pozwala utowrzyć w systemie VideoTEL nazwy klienta, do której dopisane zostaną rachunki beneficjenta.");
