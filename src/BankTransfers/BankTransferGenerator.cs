@@ -47,15 +47,15 @@ namespace Velletec.Library.Utils2.BankTransfers
             }
 
             _errors.Clear();
-            var bankTranferGenerator = new BankTransferGeneratorEngine();
+            var generatorEngine = new BankTransferGeneratorEngine();
 
             for (int i = 0; i < _bankTransferDataSet.TransferRows.Count; i++)
             {
                 try
                 {
-                    bankTranferGenerator.AddSequentiallySingleMoneyTransferOrder(_bankTransferDataSet.TransferRows[i],
-                                                                                 _bankTransferFormat,
-                                                                                 _additionalInfoHashTable);
+                    generatorEngine.AddSequentiallySingleMoneyTransferOrder(_bankTransferDataSet.TransferRows[i],
+                                                                            _bankTransferFormat,
+                                                                            _additionalInfoHashTable);
                 }
                 catch (TransferDataException ex)
                 {
@@ -72,26 +72,19 @@ namespace Velletec.Library.Utils2.BankTransfers
                 return false;
             }
 
-            try
+            string transferOrderString = generatorEngine.CreateSequentialMultipleTransferOrder();
+            if (_bankTransferFormat == BankTransferFormat.BPHVideoTEL ||
+                _bankTransferFormat == BankTransferFormat.MilleniumESOBIG ||
+                _bankTransferFormat == BankTransferFormat.VideoTEL_pole12)
             {
-                string transferOrderString = bankTranferGenerator.CreateSequentialMultipleTransferOrder();
-                if (_bankTransferFormat == BankTransferFormat.BPHVideoTEL ||
-                    _bankTransferFormat == BankTransferFormat.MilleniumESOBIG ||
-                    _bankTransferFormat == BankTransferFormat.VideoTEL_pole12)
-                {
-                    transferOrderString = GetFormattedTransferDate(_transferDate.Value, _bankTransferFormat) +
-                                          "\r\n" + transferOrderString;
-                }
-
-                Encoding targetFileEncoding = fileEncoding ?? GetDefaultFormatEncoding(_bankTransferFormat);
-                using (TextWriter writer =  new StreamWriter(targetFilePath, false, targetFileEncoding))
-                {
-                    writer.Write(transferOrderString);
-                }
+                transferOrderString = GetFormattedTransferDate(_transferDate.Value, _bankTransferFormat) +
+                                      "\r\n" + transferOrderString;
             }
-            catch (IOException)
+
+            Encoding targetFileEncoding = fileEncoding ?? GetDefaultFormatEncoding(_bankTransferFormat);
+            using (TextWriter writer =  new StreamWriter(targetFilePath, false, targetFileEncoding))
             {
-                throw;
+                writer.Write(transferOrderString);
             }
             return true;
         }

@@ -7,13 +7,12 @@ namespace Velletec.Library.Utils2.BankTransfers.Engine
 {
     class BankTransferGeneratorEngine
     {
-        private StringBuilder tranasferOrderBuilder = null;
-        private ArrayList transferList;
+        private StringBuilder transferOrderBuilder = null;
         private INGBankOnLineMoneyTransferClass INGBankOnLineMoneyTransfer = null;
         private Minibank24MoneyTransferClass Minibank24MoneyTransfer = null;
         private FortisBankMoneyTransferClass FortisBankMoneyTransfer = null;
         private BPHVideoTELTransferClass BPHVideoTELTransfer = null;
-        private VideoTEL_pole12TransferClass VideoTEL_pole12TransferClass = null;
+        private VideoTEL_pole12TransferClass VideoTEL_pole12Transfer = null;
         private BPHMultiCashPROTransferClass BPHMultiCashPROTransfer = null;
         private MilleniumESOBIGTransferClass MilleniumESOBIGTransfer = null;
         private PKOTransferClass PKOTransfer = null;
@@ -36,60 +35,50 @@ namespace Velletec.Library.Utils2.BankTransfers.Engine
         /// <param name="additionaInfo">Hashtable zawierajacy dodatkowe dane o przelewach</param>
         public void AddSequentiallySingleMoneyTransferOrder(DataRow dr, BankTransferFormat transfer, Hashtable additionaInfo)
         {
-            if (tranasferOrderBuilder == null)
-                tranasferOrderBuilder = new StringBuilder();
+            if (transferOrderBuilder == null)
+                transferOrderBuilder = new StringBuilder();
             switch (transfer)
             {
                 case BankTransferFormat.INGBankOnLine:
                     INGBankOnLineMoneyTransfer = new INGBankOnLineMoneyTransferClass();
-                    tranasferOrderBuilder.Append(((INGBankOnLineMoneyTransferClass)
-                        (INGBankOnLineMoneyTransfer.CreateTransfer(dr, additionaInfo))).ToString());
+                    transferOrderBuilder.Append(INGBankOnLineMoneyTransfer.CreateTransfer(dr, additionaInfo).ToString());
                     break;
                 case BankTransferFormat.Minibank24:
                     Minibank24MoneyTransfer = new Minibank24MoneyTransferClass();
-                    tranasferOrderBuilder.Append(((Minibank24MoneyTransferClass)
-                        (Minibank24MoneyTransfer.CreateTransfer(dr, additionaInfo))).ToString());
+                    transferOrderBuilder.Append(Minibank24MoneyTransfer.CreateTransfer(dr, additionaInfo).ToString());
                     break;
                 case BankTransferFormat.FortisBank:
                     FortisBankMoneyTransfer = new FortisBankMoneyTransferClass();
-                    tranasferOrderBuilder.Append(((FortisBankMoneyTransferClass)
-                        (FortisBankMoneyTransfer.CreateTransfer(dr, additionaInfo))).ToString());
+                    transferOrderBuilder.Append(FortisBankMoneyTransfer.CreateTransfer(dr, additionaInfo).ToString());
                     break;
                 case BankTransferFormat.BPHVideoTEL:
 
                     BPHVideoTELTransfer = new BPHVideoTELTransferClass();
-                    tranasferOrderBuilder.Append(((BPHVideoTELTransferClass)
-                        (BPHVideoTELTransfer.CreateTransfer(dr, additionaInfo))).ToString());
+                    transferOrderBuilder.Append(BPHVideoTELTransfer.CreateTransfer(dr, additionaInfo).ToString());
                     break;
                 case BankTransferFormat.VideoTEL_pole12:
-                    VideoTEL_pole12TransferClass = new VideoTEL_pole12TransferClass();
-                    tranasferOrderBuilder.Append(((VideoTEL_pole12TransferClass)
-                        (VideoTEL_pole12TransferClass.CreateTransfer(dr, additionaInfo))).ToString());
+                    VideoTEL_pole12Transfer = new VideoTEL_pole12TransferClass();
+                    transferOrderBuilder.Append(VideoTEL_pole12Transfer.CreateTransfer(dr, additionaInfo).ToString());
                     break;
                 case BankTransferFormat.BPHMultiCashPRO:      
                     BPHMultiCashPROTransfer = new BPHMultiCashPROTransferClass();
-                    tranasferOrderBuilder.Append(((BPHMultiCashPROTransferClass)
-                        (BPHMultiCashPROTransfer.CreateTransfer(dr, additionaInfo))).ToString());
+                    transferOrderBuilder.Append(BPHMultiCashPROTransfer.CreateTransfer(dr, additionaInfo).ToString());
                     break;
                 case BankTransferFormat.MilleniumESOBIG:
                     MilleniumESOBIGTransfer = new MilleniumESOBIGTransferClass();
-                    tranasferOrderBuilder.Append(((MilleniumESOBIGTransferClass)
-                                                  (MilleniumESOBIGTransfer.CreateTransfer(dr, additionaInfo))).ToString());
+                    transferOrderBuilder.Append(MilleniumESOBIGTransfer.CreateTransfer(dr, additionaInfo).ToString());
                     break;
                 case BankTransferFormat.PKOBP:
                     PKOTransfer = new PKOTransferClass();
-                    tranasferOrderBuilder.Append(((PKOTransferClass)
-                                                  (PKOTransfer.CreateTransfer(dr, additionaInfo))).ToString());
+                    transferOrderBuilder.Append(PKOTransfer.CreateTransfer(dr, additionaInfo).ToString());
                     break;
                 case BankTransferFormat.CUIDuszniki:
                     SETIZTransfer = new SETIZTransferClass();
-                    tranasferOrderBuilder.Append(((SETIZTransferClass)
-                                                (SETIZTransfer.CreateTransfer(dr, additionaInfo))).ToString());
+                    transferOrderBuilder.Append(SETIZTransfer.CreateTransfer(dr, additionaInfo).ToString());
                     break;
                     case BankTransferFormat.SETIZHomeBanking:
                     SETIZTransfer = new SETIZTransferClass();
-                    tranasferOrderBuilder.Append(((SETIZTransferClass)
-                                                (SETIZTransfer.CreateTransfer(dr, additionaInfo))).ToString());
+                    transferOrderBuilder.Append(SETIZTransfer.CreateTransfer(dr, additionaInfo).ToString());
                     break;
                 default:
                     throw new TransferParamsException(" Nieznany typ przelewu!!!");
@@ -102,14 +91,14 @@ namespace Velletec.Library.Utils2.BankTransfers.Engine
         /// </summary>
         public string CreateSequentialMultipleTransferOrder()
         {
-            if (tranasferOrderBuilder == null)
+            if (transferOrderBuilder == null)
             {
                 throw new TransferParamsException("Lista transferów nie została zainicjowana. Spróbuj dodać najpierw dokumenty do transferu w sposób sekwencyjny.");
             }
             else
             {
                 Minibank24MoneyTransferClass.zerujLicznikOperacji();
-                return tranasferOrderBuilder.ToString();
+                return transferOrderBuilder.ToString();
             }
         }
 
