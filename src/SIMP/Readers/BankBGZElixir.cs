@@ -21,9 +21,9 @@ namespace Velletec.Library.Utils2.SIMP.Readers
 
             this.Excerpt = new Excerpt();
 
-            using (FileStream binaryReader = new FileStream(excerptFilePath, FileMode.Open, FileAccess.Read))
+            using (FileStream fileStream = new FileStream(excerptFilePath, FileMode.Open, FileAccess.Read))
             {
-                using (StreamReader reader = new StreamReader(binaryReader, Encoding.Default))
+                using (StreamReader reader = new StreamReader(fileStream, Encoding.Default))
                 {
                     string line;
 
@@ -39,7 +39,7 @@ namespace Velletec.Library.Utils2.SIMP.Readers
                                 string type = match.Groups["Type"].Success ? match.Groups["Type"].Value : null;
                                 if (type != null)
                                 {
-                                    Types? positionType;
+                                    Types positionType;
                                     switch (type)
                                     {
                                         case "110":
@@ -49,11 +49,11 @@ namespace Velletec.Library.Utils2.SIMP.Readers
                                             this.Excerpt.LinesWithErrors.Add(line);
                                             continue;
                                     }
-                                    DateTime? dateOfDebiting = match.Groups["Date"].Success ? DateTime.ParseExact(match.Groups["Date"].Value, "yyyyMMdd", CultureInfo.InvariantCulture) : new DateTime?();
-                                    ExcerptPosition position = new ExcerptPosition(positionType.Value)
+                                    DateTime? dateOfDebiting = match.Groups["Date"].Success ? DateTime.ParseExact(match.Groups["Date"].Value, "yyyyMMdd", CultureInfo.InvariantCulture) : (DateTime?)null;
+                                    ExcerptPosition position = new ExcerptPosition(positionType)
                                     {
                                         AccountNumber = match.Groups["AccountNumber"].Success ? match.Groups["AccountNumber"].Value : null,
-                                        Amount = match.Groups["Amount"].Success ? Convert.ToDecimal(match.Groups["Amount"].Value) / 100 : new decimal?(),
+                                        Amount = match.Groups["Amount"].Success ? Convert.ToDecimal(match.Groups["Amount"].Value) / 100 : (decimal?)null,
                                         DateOfRecognition = dateOfDebiting,
                                         ReferenceNumber = null,
                                         ContributerAccountNumber = match.Groups["ContributerAccountNumber"].Success ? match.Groups["ContributerAccountNumber"].Value : null,

@@ -21,9 +21,9 @@ namespace Velletec.Library.Utils2.SIMP.Readers
 
             this.Excerpt = new Excerpt();
 
-            using (FileStream binaryReader = new FileStream(excerptFilePath, FileMode.Open, FileAccess.Read))
+            using (FileStream fileStream = new FileStream(excerptFilePath, FileMode.Open, FileAccess.Read))
             {
-                using (StreamReader reader = new StreamReader(binaryReader, Encoding.ASCII))
+                using (StreamReader reader = new StreamReader(fileStream, Encoding.ASCII))
                 {
                     string line = reader.ReadLine();
 
@@ -46,11 +46,11 @@ namespace Velletec.Library.Utils2.SIMP.Readers
 
                         if (match.Success)
                         {
-                            DateTime? date = match.Groups["Date"].Success ? DateTime.ParseExact(match.Groups["Date"].Value, "ddMMyyyy", CultureInfo.InvariantCulture) : new DateTime?();
+                            DateTime? date = match.Groups["Date"].Success ? DateTime.ParseExact(match.Groups["Date"].Value, "ddMMyyyy", CultureInfo.InvariantCulture) : (DateTime?)null;
                             ExcerptPosition position = new ExcerptPosition(Types.Credit)
                             {
                                 AccountNumber = match.Groups["AccountNumber"].Success ? match.Groups["AccountNumber"].Value : null,
-                                Amount = match.Groups["Amount"].Success ? System.Convert.ToDecimal(match.Groups["Amount"].Value, CultureInfo.InvariantCulture) : new decimal?(),
+                                Amount = match.Groups["Amount"].Success ? Convert.ToDecimal(match.Groups["Amount"].Value, CultureInfo.InvariantCulture) : (decimal?)null,
                                 DateOfRecognition = date,
                                 ReferenceNumber = match.Groups["ReferenceNumber"].Success ? match.Groups["ReferenceNumber"].Value : null,
                                 ContributerAccountNumber = match.Groups["ContributerAccountNumber"].Success ? match.Groups["ContributerAccountNumber"].Value : null,

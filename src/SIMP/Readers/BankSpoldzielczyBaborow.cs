@@ -21,9 +21,9 @@ namespace Velletec.Library.Utils2.SIMP.Readers
 
             this.Excerpt = new Excerpt();
 
-            using (FileStream binaryReader = new FileStream(excerptFilePath, FileMode.Open, FileAccess.Read))
+            using (FileStream fileStream = new FileStream(excerptFilePath, FileMode.Open, FileAccess.Read))
             {
-                using (StreamReader reader = new StreamReader(binaryReader, Encoding.Default))
+                using (StreamReader reader = new StreamReader(fileStream, Encoding.Default))
                 {
                     string line;
                     string virtualAccountNumber = null;
@@ -51,11 +51,11 @@ namespace Velletec.Library.Utils2.SIMP.Readers
                                         continue;
                                 }
 
-                                DateTime? dateOfDebiting = match.Groups["Date"].Success ? DateTime.ParseExact(match.Groups["Date"].Value, "yyyyMMdd", CultureInfo.InvariantCulture) : new DateTime?();
+                                DateTime? dateOfDebiting = match.Groups["Date"].Success ? DateTime.ParseExact(match.Groups["Date"].Value, "yyyyMMdd", CultureInfo.InvariantCulture) : (DateTime?)null;
                                 ExcerptPosition position = new ExcerptPosition(positionType)
                                 {
                                     AccountNumber = match.Groups["VirtualAccountNumber"].Success ? (virtualAccountNumber = match.Groups["VirtualAccountNumber"].Value) : match.Groups["AccountNumber"].Success ? match.Groups["AccountNumber"].Value : null,
-                                    Amount = match.Groups["Amount"].Success ? Convert.ToDecimal(match.Groups["Amount"].Value) / 100 : new decimal?(),
+                                    Amount = match.Groups["Amount"].Success ? Convert.ToDecimal(match.Groups["Amount"].Value) / 100 : (decimal?)null,
                                     DateOfRecognition = dateOfDebiting,
                                     ReferenceNumber = match.Groups["ReferenceNumber"].Success ? match.Groups["ReferenceNumber"].Value : null,
                                     ContributerAccountNumber = match.Groups["ContributerAccountNumber"].Success ? match.Groups["ContributerAccountNumber"].Value : null,

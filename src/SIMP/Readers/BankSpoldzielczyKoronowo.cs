@@ -21,9 +21,9 @@ namespace Velletec.Library.Utils2.SIMP.Readers
 
             this.Excerpt = new Excerpt();
 
-            using (FileStream binaryReader = new FileStream(excerptFilePath, FileMode.Open, FileAccess.Read))
+            using (FileStream fileStream = new FileStream(excerptFilePath, FileMode.Open, FileAccess.Read))
             {
-                using (StreamReader reader = new StreamReader(binaryReader, Encoding.Default))
+                using (StreamReader reader = new StreamReader(fileStream, Encoding.Default))
                 {
                     string regex = @":20:STARTDISP\s
 :25:\w{2}(?<GeneralAccountNumber>[\d\w]{26})\s
@@ -57,7 +57,7 @@ namespace Velletec.Library.Utils2.SIMP.Readers
                             if (counter++ == 0)
                             {
                                 this.Excerpt.Header.GeneralAccountNumber = match.Groups["GeneralAccountNumber"].Success ? match.Groups["GeneralAccountNumber"].Value : null;
-                                this.Excerpt.Header.CreationDate = match.Groups["CreationDate"].Success ? DateTime.ParseExact(match.Groups["CreationDate"].Value, "yyMMddHHmm", CultureInfo.InvariantCulture) : new DateTime?();
+                                this.Excerpt.Header.CreationDate = match.Groups["CreationDate"].Success ? DateTime.ParseExact(match.Groups["CreationDate"].Value, "yyMMddHHmm", CultureInfo.InvariantCulture) : (DateTime?)null;
                             }
 
                             string type = match.Groups["Type"].Success ? match.Groups["Type"].Value : null;
@@ -74,11 +74,11 @@ namespace Velletec.Library.Utils2.SIMP.Readers
                                     this.Excerpt.LinesWithErrors.Add("1");
                                     continue;
                             }
-                            DateTime? dateOfRecognition = match.Groups["DateOfRecognition"].Success ? DateTime.ParseExact(match.Groups["DateOfRecognition"].Value, "yyMMdd", CultureInfo.InvariantCulture) : new DateTime?();
+                            DateTime? dateOfRecognition = match.Groups["DateOfRecognition"].Success ? DateTime.ParseExact(match.Groups["DateOfRecognition"].Value, "yyMMdd", CultureInfo.InvariantCulture) : (DateTime?)null;
                             ExcerptPosition position = new ExcerptPosition(positionType)
                             {
                                 AccountNumber = match.Groups["AccountNumber"].Success ? match.Groups["AccountNumber"].Value : null,
-                                Amount = match.Groups["Amount"].Success ? Convert.ToDecimal(match.Groups["Amount"].Value) : new decimal?(),
+                                Amount = match.Groups["Amount"].Success ? Convert.ToDecimal(match.Groups["Amount"].Value) : (decimal?)null,
                                 DateOfRecognition = dateOfRecognition,
                                 ReferenceNumber = null,
                                 ContributerName_1 = match.Groups["ContributerName_1"].Success ? match.Groups["ContributerName_1"].Value : null,
@@ -89,7 +89,7 @@ namespace Velletec.Library.Utils2.SIMP.Readers
                                 Title_2 = match.Groups["Title_2"].Success ? match.Groups["Title_2"].Value : null,
                                 Title_3 = match.Groups["Title_3"].Success ? match.Groups["Title_3"].Value : null,
                                 Title_4 = match.Groups["Title_4"].Success ? match.Groups["Title_4"].Value : null,
-                                DateOfDebiting = match.Groups["DateOfDebiting"].Success ? DateTime.ParseExact(string.Format("{0}{1}", dateOfRecognition.Value.Month == 12 && match.Groups["DateOfDebiting"].Value.StartsWith("01") ? dateOfRecognition.Value.Year + 1 : dateOfRecognition.Value.Year, match.Groups["DateOfDebiting"].Value), "yyyyMMdd", CultureInfo.InvariantCulture) : new DateTime?(),
+                                DateOfDebiting = match.Groups["DateOfDebiting"].Success ? DateTime.ParseExact(string.Format("{0}{1}", dateOfRecognition.Value.Month == 12 && match.Groups["DateOfDebiting"].Value.StartsWith("01") ? dateOfRecognition.Value.Year + 1 : dateOfRecognition.Value.Year, match.Groups["DateOfDebiting"].Value), "yyyyMMdd", CultureInfo.InvariantCulture) : (DateTime?)null,
                             };
 
                             this.Excerpt.Positions.Add(position);

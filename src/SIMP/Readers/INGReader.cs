@@ -10,7 +10,7 @@ namespace Velletec.Library.Utils2.SIMP.Readers
 	/// </summary>
 	public class INGReader : AbstractReader
 	{
-		#region IReader implementation
+		#region AbstractReader implementation
 
 		public override void Initialize(string excerptFilePath)
 		{
@@ -44,7 +44,7 @@ namespace Velletec.Library.Utils2.SIMP.Readers
 						m = Regex.Match(positionLine, @"^(?<AccountNumber>\d{26}),(?<Amount>\d+(.\d{2})?),(.*),(.*),(?<DateOfRecognition>\d{2,4}-\d{2}-\d{2}),(.*),(?<ReferenceNumber>.*),(.*),""(?<ContributerAccountNumber>\d{26})?"",""(?<ContributerName_1>.*)"",""(?<ContributerName_2>.*)"",""(?<ContributerName_3>.*)"",""(?<ContributerName_4>.*)"",""(?<Title_1>.*)"",""(?<Title_2>.*)"",""(?<Title_3>.*)"",""(?<Title_4>.*)"",(.*),(.*),(?<DateOfDebiting>(\d{2,4}-\d{2}-\d{2})?)$");
 						if (m.Success)
 						{
-												ExcerptPosition excerptPosition = new ExcerptPosition(Types.Credit) {
+							ExcerptPosition excerptPosition = new ExcerptPosition(Types.Credit) {
 							AccountNumber = m.Groups["AccountNumber"].Success ? m.Groups["AccountNumber"].Value : null,
 							// kwota z częścią dziesiętną (grupa 1) jest w złotych, bez niej w groszach
 							Amount = m.Groups["Amount"].Success ? (Convert.ToDecimal(m.Groups["Amount"].Value.Replace('.', ',')) / (m.Groups[1].Success ? 1 : 100)) : (Decimal?)null,

@@ -9,7 +9,7 @@ namespace Velletec.Library.Utils2.SIMP.Readers
     /// </summary>
     public class NovumBankEnterpriseReader : AbstractReader
     {
-        #region IReader implementation
+        #region AbstractReader implementation
 
         public override void Initialize(string excerptFilePath)
         {
@@ -48,7 +48,7 @@ namespace Velletec.Library.Utils2.SIMP.Readers
 						m = Regex.Match(positionLine, @"^(?<AccountNumber>\d{26}),(?<Amount>\d{1,17}),C,PLN,(?<DateOfDebiting>(\d{2,4}-\d{2}-\d{2})?),UZN,(?<ReferenceNumber>.{1,35}),.{0,35},""(?<ContributerAccountNumber>\d{0,34})"",""(?<ContributerName_1>.{0,35})"",""(?<ContributerName_2>.{0,35})"",""(?<ContributerName_3>.{0,35})"",""(?<ContributerName_4>.{0,35})"",""(?<Title_1>.{0,35})"",""(?<Title_2>.{0,35})"",""(?<Title_3>.{0,35})"",""(?<Title_4>.{0,35})"",.?$");
 						if (m.Success)
 						{
-												ExcerptPosition excerptPosition = new ExcerptPosition(Types.Credit) {
+							ExcerptPosition excerptPosition = new ExcerptPosition(Types.Credit) {
 							AccountNumber = m.Groups["AccountNumber"].Success ? m.Groups["AccountNumber"].Value : null,
 							Amount = m.Groups["Amount"].Success ? (Convert.ToDecimal(m.Groups["Amount"].Value.Replace('.', ',')) / 100) : (Decimal?)null,
 							DateOfRecognition = m.Groups["DateOfDebiting"].Success ? (string.IsNullOrEmpty(m.Groups["DateOfDebiting"].Value) ? (DateTime?)null : Convert.ToDateTime(m.Groups["DateOfDebiting"].Value)) : (DateTime?)null,

@@ -11,7 +11,7 @@ namespace Velletec.Library.Utils2.SIMP.Readers
 	/// </summary>
 	public class PKOBPElixir : AbstractReader
 	{
-		#region IReader implementation
+		#region AbstractReader implementation
 
 		public override void Initialize(string excerptFilePath)
 		{

@@ -11,7 +11,7 @@ namespace Velletec.Library.Utils2.SIMP.Readers
     /// </summary>
     public class PowislanskiBankSpoldzielczy: AbstractReader
     {
-        #region IReader implementation
+        #region AbstractReader implementation
 
         /// <summary>
         /// Initializes the specified file path.

@@ -9,7 +9,7 @@ namespace Velletec.Library.Utils2.SIMP.Readers
     /// </summary>
     public class PoznanskiBankSpoldzielczyReader : AbstractReader
     {
-        #region IReader implementation
+        #region AbstractReader implementation
 
         public override void Initialize(string excerptFilePath)
         {
