@@ -118,12 +118,11 @@ namespace Velletec.Library.Utils2.Calculators.Common
             int result = 0;
             if (obj is TimeInterval)
             {
-                TimeInterval thisObj = this;
                 TimeInterval otherObj = (TimeInterval)obj;
 
-                result = CompareNullalbeDateTime(thisObj.From, otherObj.From);
+                result = CompareNullalbeDateTime(From, otherObj.From);
                 if (result == 0)
-                    result = CompareNullalbeDateTime(thisObj.To, otherObj.To);
+                    result = CompareNullalbeDateTime(To, otherObj.To);
             }
             return result;
         }
