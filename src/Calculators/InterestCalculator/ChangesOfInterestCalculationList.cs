@@ -21,8 +21,8 @@ namespace Velletec.Library.Utils2.Calculators.InterestCalculator
 
             var rates = new Rates();
 
-            // tymczasowy
-            var invalidTemp = new ChangeOfInterestCalculation(DateTime.MinValue, DateTime.MinValue, 0);
+            // ostatnio przetworzona zmiana
+            var lastChange = new ChangeOfInterestCalculation(DateTime.MinValue, DateTime.MinValue, 0);
 
             foreach (var element in this)
             {
@@ -31,17 +31,17 @@ namespace Velletec.Library.Utils2.Calculators.InterestCalculator
                     throw new ArgumentException("Źle zdefiniowane terminy wolne od naliczania odsetek.");
                 }
 
-                if(invalidTemp.From.Value == element.From.Value)
+                if(lastChange.From.Value == element.From.Value)
                 {
-                    if(invalidTemp.To.Value <= element.To.Value)
+                    if(lastChange.To.Value <= element.To.Value)
                     {
-                        invalidTemp = element;
+                        lastChange = element;
                     }
 
                     continue;
                 }
 
-                rates.AddRate(new UnchangedRate(invalidTemp.To.Value.AddDays(1)));
+                rates.AddRate(new UnchangedRate(lastChange.To.Value.AddDays(1)));
 
                 if(element.Value == 0)
                 {
@@ -54,10 +54,10 @@ namespace Velletec.Library.Utils2.Calculators.InterestCalculator
                                     : new Rate(element.From.Value, element.Value));
                 }
 
-                invalidTemp = element;               
+                lastChange = element;               
             }
 
-            rates.AddRate(new UnchangedRate(invalidTemp.To.Value.AddDays(1)));
+            rates.AddRate(new UnchangedRate(lastChange.To.Value.AddDays(1)));
 
             return rates;
         }

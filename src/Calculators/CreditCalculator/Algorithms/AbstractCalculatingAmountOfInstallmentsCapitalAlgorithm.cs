@@ -5,7 +5,7 @@ using Velletec.Library.Utils2.Calculators.Common.Algorithms;
 
 namespace Velletec.Library.Utils2.Calculators.CreditCalculator.Algorithms
 {
-    internal abstract class AbstractCalculatingAmountOfInstallmentsCapitalAlgorithm : AlgoritmFactory<AbstractCalculatingAmountOfInstallmentsCapitalAlgorithm, InstallmentTypes>
+    internal abstract class AbstractCalculatingAmountOfInstallmentsCapitalAlgorithm : AlgorithmFactory<AbstractCalculatingAmountOfInstallmentsCapitalAlgorithm, InstallmentTypes>
     {
         private static Dictionary<InstallmentTypes, Type> _calculatingAmountOfInstallmentsCapitalAlgorithms;
 

@@ -12,16 +12,16 @@ namespace Velletec.Library.Utils2.Calculators.CreditCalculator.Algorithms
             rates.ResetActualRate();
             Decimal remainingCapital = creditSchedule.AmountOfCredit;
 
-            Rates oddsRatesList = new Rates();
+            Rates yearlyInterestRates = new Rates();
             foreach (Rate rate in rates)
             {
-                oddsRatesList.AddRate(new InterestRate(rate, MethodsOfCalculating.Yearly));
+                yearlyInterestRates.AddRate(new InterestRate(rate, MethodsOfCalculating.Yearly));
             }
 
             foreach (Installment installment in creditSchedule.Installments.OrderBy(p => p.No))
             {
                 installment.AmountOfInterest = Math.Round(InterestCalculator.InterestCalculator.Calculate(
-                        oddsRatesList,
+                        yearlyInterestRates,
                         null,
                         remainingCapital,
                         installment.Date.AddDays(-1),
