@@ -36,7 +36,7 @@ namespace Velletec.Library.Utils2.Logger
             {
                 if (logEvent.NodeType != XmlNodeType.Element) continue;
                 string logType = logEvent.Attributes["type"].Value;
-                var logType2 = new List<LogProviderUsage>();
+                var providerUsages = new List<LogProviderUsage>();
 
                 foreach (XmlNode p in logEvent.ChildNodes)
                 {
@@ -50,10 +50,10 @@ namespace Velletec.Library.Utils2.Logger
                     }
                     catch { }
 
-                    logType2.Add(new LogProviderUsage(configuration.Providers[providerName], usedAlways));
+                    providerUsages.Add(new LogProviderUsage(configuration.Providers[providerName], usedAlways));
                 }
 
-                configuration.LogEvents.Add(logType, logType2);
+                configuration.LogEvents.Add(logType, providerUsages);
             }
 
             return configuration;
@@ -67,27 +67,27 @@ namespace Velletec.Library.Utils2.Logger
         /// <returns>Skonfigurowaną instancję klasy typu ILogProvider.</returns> 
         protected ILogProvider GetLogProviderInstance(string logProviderType, XmlNode providerConfigurationNode)
         {
-            Assembly currAssembly = System.Reflection.Assembly.GetExecutingAssembly();
-            Type tt = currAssembly.GetType(logProviderType);
-            if (tt != null)
+            Assembly currAssembly = Assembly.GetExecutingAssembly();
+            Type foundType = currAssembly.GetType(logProviderType);
+            if (foundType != null)
             {
-                return GetLogProviderInstance(tt, providerConfigurationNode);
+                return GetLogProviderInstance(foundType, providerConfigurationNode);
             }
 
-            foreach (Assembly obj in Logger.ProviderAssemblyList)
+            foreach (Assembly assembly in Logger.ProviderAssemblyList)
             {
-                tt = obj.GetType(logProviderType);
-                if (tt != null)
+                foundType = assembly.GetType(logProviderType);
+                if (foundType != null)
                 {
-                    return GetLogProviderInstance(tt, providerConfigurationNode);
+                    return GetLogProviderInstance(foundType, providerConfigurationNode);
                 }
 
-                foreach (AssemblyName aname in obj.GetReferencedAssemblies())
+                foreach (AssemblyName aname in assembly.GetReferencedAssemblies())
                 {
-                    tt = Assembly.Load(aname).GetType(logProviderType);
-                    if (tt != null)
+                    foundType = Assembly.Load(aname).GetType(logProviderType);
+                    if (foundType != null)
                     {
-                        return GetLogProviderInstance(tt, providerConfigurationNode);
+                        return GetLogProviderInstance(foundType, providerConfigurationNode);
                     }
                 }
             }

@@ -80,8 +80,7 @@ namespace Velletec.Library.Utils2.Logger
         /// <param name="log">Obiekt dziennika</param>
         protected virtual string EventToString(Event log)
         {
-            DateTime data = DateTime.Now;
-            string dateTime = data.ToString();
+            string dateTime = DateTime.Now.ToString();
             string rozszerzeniaInformacji = "";
 
             if (System.Web.HttpContext.Current != null)
