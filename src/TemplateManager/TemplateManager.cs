@@ -86,7 +86,7 @@ namespace Velletec.Library.Utils2.TemplateManager
 
       private static Template getTemplate(Type dataObjectType, string subType, object dataObject)
       {
-         //get raw template and template makers for particular template type
+         //get raw template and template markers for particular template type
          string rawTemplate = TemplateProvider.GetRawTemplate(dataObjectType, subType);
          List<TemplateMarker> templateMarkers;
          if (dataObject == null)

@@ -24,12 +24,12 @@ namespace Velletec.Library.Utils2.TemplateManager
             List<TemplateMarker> templateMarkers = new List<TemplateMarker>();
             string key = createMarkersKey(templateNode.Attributes["type"].Value, templateNode.Attributes["subType"]?.Value);
 
-            foreach(XmlNode templateMakerNode in templateNode)
+            foreach(XmlNode templateMarkerNode in templateNode)
             {
-               if (templateMakerNode.NodeType != XmlNodeType.Element) continue;
-               string name = templateMakerNode.Attributes["name"].Value;
-               string description = templateMakerNode.Attributes["description"].Value;
-               string propertyName = templateMakerNode.Attributes["propertyName"].Value;
+               if (templateMarkerNode.NodeType != XmlNodeType.Element) continue;
+               string name = templateMarkerNode.Attributes["name"].Value;
+               string description = templateMarkerNode.Attributes["description"].Value;
+               string propertyName = templateMarkerNode.Attributes["propertyName"].Value;
                templateMarkers.Add(TemplateMarker.Create(name, description, propertyName));
             }
             _templateMarkers.Add(key, templateMarkers);
