@@ -3,22 +3,22 @@ using System;
 namespace Velletec.Library.Utils2
 {
     /// <summary>
-    /// Atrybut okreĹlajÄcy wersjÄ bazy danych, z którÄ kompatybilna ma byÄ aplikacja.
-    /// Idea opracowywania oprogramowania Velletec NET polega na wymuszeniu aktualizacji bazy danych przy ka¿dejak
-    /// zmianie wymagaĹ na bazÄ danych, a co za tym siÄ idzie wystÄpieniu nieprawidłowego dziaĹania
-    /// aplikacji z wersjami bazy danych, które nie sÄ kompatybilne z wersjÄ aplikacji.
+    /// Atrybut określający wersję bazy danych, z którą kompatybilna ma być aplikacja.
+    /// Idea opracowywania oprogramowania Velletec NET polega na wymuszeniu aktualizacji bazy danych przy każdej
+    /// zmianie wymagań na bazę danych, a co za tym się idzie wystąpieniu nieprawidłowego działania
+    /// aplikacji z wersjami bazy danych, które nie są kompatybilne z wersją aplikacji.
     /// 
-    /// W ten sposób nie bÄdziemy dokonywali zmian w aplikacji dedykowanej dla wersji produkcyjnej,
-    /// jesli nie bÄdziemy chcieli zmienic wymagaĹ co do bazy danych.
-    /// Wszędzie, gdzie pojawi siÄ wymuszenie kompatybilnoĹci z okreĹlonÄ wersjÄ aplikacji bÄdziemy zmienialiĹmy rówież
-    /// ten atrybut. Co spowoduje, ¿e aplikacja nie uruchomi siÄ na bazie danych w niewłaĹciwej wersji.
+    /// W ten sposób nie będziemy dokonywali zmian w aplikacji dedykowanej dla wersji produkcyjnej,
+    /// jesli nie będziemy chcieli zmienic wymagań co do bazy danych.
+    /// Wszędzie, gdzie pojawi się wymuszenie kompatybilności z określoną wersją aplikacji będziemy zmienialiśmy rówież
+    /// ten atrybut. Co spowoduje, że aplikacja nie uruchomi się na bazie danych w niewłaściwej wersji.
     /// </summary>
     [AttributeUsage(AttributeTargets.Assembly)]
     public class RequiredDatabaseVersion : Attribute
     {
         private int _databaseVersion;
         /// <summary>
-        /// Konstruktor, który automatycznie ustawia wersjÄ bazy danych.
+        /// Konstruktor, który automatycznie ustawia wersję bazy danych.
         /// </summary>
         public RequiredDatabaseVersion(int databaseVersion)
         {
@@ -34,12 +34,12 @@ namespace Velletec.Library.Utils2
         }
         /// <summary>
         /// Pobiera informacje o wymaganej przez aktualnie wykonywany plik wersji bazy danych.
-        /// Musi to byÄ plik wykonywalny (.exe)
+        /// Musi to być plik wykonywalny (.exe)
         /// </summary>
         public static int GetRequiredDatabaseVersion()
         {
-          System.Reflection.Assembly fileInfo = System.Reflection.Assembly.GetEntryAssembly();
-          return GetRequiredDatabaseVersionFromAssembly(fileInfo);
+          System.Reflection.Assembly assembly = System.Reflection.Assembly.GetEntryAssembly();
+          return GetRequiredDatabaseVersionFromAssembly(assembly);
         }
 
         /// <summary>
@@ -48,8 +48,8 @@ namespace Velletec.Library.Utils2
         /// <param name="exeFilePath">Plik wykonywalny, z którego mają być pobrane informacje o wymaganej wersji bazy danych.</param>
         public static int GetRequiredDatabaseVersionFromExeFile(string exeFilePath)
         {
-          System.Reflection.Assembly fileInfo = System.Reflection.Assembly.LoadFile(exeFilePath);
-          return GetRequiredDatabaseVersionFromAssembly(fileInfo);
+          System.Reflection.Assembly assembly = System.Reflection.Assembly.LoadFile(exeFilePath);
+          return GetRequiredDatabaseVersionFromAssembly(assembly);
         }
 
         /// <summary>
