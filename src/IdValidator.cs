@@ -33,9 +33,9 @@ namespace Velletec.Library.Utils2
         public static bool IsPESEL(string sPesel)
         {
             // Only the Valid status counts; every other status gives false.
-            PeselStatuses pesel = IsPESELDetailed(sPesel);
+            PeselStatuses status = IsPESELDetailed(sPesel);
 
-            if (pesel == PeselStatuses.Valid)
+            if (status == PeselStatuses.Valid)
                 return true;
             else
                 return false;
@@ -94,11 +94,11 @@ namespace Velletec.Library.Utils2
             {
                 // Spaces are removed and the length picks the 9- or 14-digit check. A non-digit
                 // makes byte.Parse throw, and null makes Replace throw; both end in false.
-                StringBuilder REGON2 = new StringBuilder(REGON.Replace(" ", ""));
-                if (REGON2.Length == 9)
-                    return isRegon9(REGON2.ToString());
-                else if (REGON2.Length == 14)
-                    return isRegon14(REGON2.ToString());
+                string regon = REGON.Replace(" ", "");
+                if (regon.Length == 9)
+                    return isRegon9(regon);
+                else if (regon.Length == 14)
+                    return isRegon14(regon);
                 else
                     return false;
 
@@ -252,23 +252,23 @@ namespace Velletec.Library.Utils2
                 // the end, each letter as its code minus 55. That turns P into 25 and L into 21.
                 if (IBAN.Length == 28)
                 {
-                    string ln1;
-                    string ln2;
+                    string countryCode;
+                    string checkDigits;
 
-                    ln1 = IBAN.Substring(0, 2);
-                    ln2 = IBAN.Substring(2, 2);
+                    countryCode = IBAN.Substring(0, 2);
+                    checkDigits = IBAN.Substring(2, 2);
 
-                    IBAN = IBAN.Remove(0, 4) + (ln1[0] - 55) + (ln1[1] - 55) + ln2;
+                    IBAN = IBAN.Remove(0, 4) + (countryCode[0] - 55) + (countryCode[1] - 55) + checkDigits;
                 }
                 else if (IBAN.Length == 26)
                 {
                     // A 26-character number is treated as check digits plus account. "2521" is
                     // what the branch above gives for the letters PL, followed by the check
                     // digits.
-                    string ln1;
+                    string checkDigits;
 
-                    ln1 = IBAN.Substring(0, 2);
-                    IBAN = IBAN.Remove(0, 2) + "2521" + ln1;
+                    checkDigits = IBAN.Substring(0, 2);
+                    IBAN = IBAN.Remove(0, 2) + "2521" + checkDigits;
                 }
                 else
                     return false;

@@ -91,8 +91,7 @@ namespace Velletec.Library.Utils2 {
 					} while(dtTemp <= dtTo);
 				}
 			}
-			System.DateTime[] dateList = al.ToArray ( typeof(DateTime) ) as System.DateTime[];
-			return dateList;
+			return (DateTime[])al.ToArray ( typeof(DateTime) );
 		}
 
 		private DateTime[] PodajSoboty() {

@@ -14,7 +14,7 @@ namespace Velletec.Library.Utils2
          {
             try
             {
-               Guid g = new Guid(guid);
+               new Guid(guid);
             }
             catch
             {
