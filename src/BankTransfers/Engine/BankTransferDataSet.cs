@@ -9,17 +9,17 @@ namespace Velletec.Library.Utils2.BankTransfers.Engine
         {
             var transfersDT = new DataTable("Transfers");
 
-            var numerRachList = new DataColumn("NumerRachunkuKontrahenta", typeof (String));
-            var numerOddList = new DataColumn("NumerOddzialuKontrahenta", typeof (String));
-            var nazwaOddList = new DataColumn("NazwaOddzialuKontrahenta", typeof (String));
+            var numerRachunkuKontrahenta = new DataColumn("NumerRachunkuKontrahenta", typeof (String));
+            var numerOddzialuKontrahenta = new DataColumn("NumerOddzialuKontrahenta", typeof (String));
+            var nazwaOddzialuKontrahenta = new DataColumn("NazwaOddzialuKontrahenta", typeof (String));
             var daneKontrahenta = new DataColumn("daneKontrahenta", typeof (string));
             var tytul = new DataColumn("Tytul", typeof (String));
             var kwota = new DataColumn("Kwota", typeof (decimal));
             var dataPlatnosci = new DataColumn("DataPlatnosci", typeof(String));
 
-            transfersDT.Columns.Add(numerRachList);
-            transfersDT.Columns.Add(numerOddList);
-            transfersDT.Columns.Add(nazwaOddList);
+            transfersDT.Columns.Add(numerRachunkuKontrahenta);
+            transfersDT.Columns.Add(numerOddzialuKontrahenta);
+            transfersDT.Columns.Add(nazwaOddzialuKontrahenta);
             transfersDT.Columns.Add(daneKontrahenta);
             transfersDT.Columns.Add(tytul);
             transfersDT.Columns.Add(kwota);
@@ -37,12 +37,12 @@ namespace Velletec.Library.Utils2.BankTransfers.Engine
             }
             catch (Exception ex)
             {
-                string strTemp = "";
+                string rowValues = "";
                 for (int i = 0; i < dr.ItemArray.Length; i++)
                 {
-                    strTemp += dr.ItemArray[i].ToString() + ";";
+                    rowValues += dr.ItemArray[i].ToString() + ";";
                 }
-                throw new Exception("Operacja dodania informacji o transferze nie powiodła się.\nBłąd: " + ex.Message + "\nWiersz :" + strTemp);
+                throw new Exception("Operacja dodania informacji o transferze nie powiodła się.\nBłąd: " + ex.Message + "\nWiersz :" + rowValues);
             }
         }
 

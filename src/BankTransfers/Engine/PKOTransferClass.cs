@@ -19,7 +19,7 @@ namespace Velletec.Library.Utils2.BankTransfers.Engine
         private string mUznanie = "1";
         private string mPrzeglad = "0";
         private string mKodKontrahenta;
-        private string[] mTabelatKontrahent = new string[4];
+        private string[] mTabelaKontrahent = new string[4];
         private string[] mTabelaTytul = new string[4];
         public string KodWaluty { get { return mKodWaluty; } }
         public string RodzajOperacji { get { return mRodzajOperacji; } }
@@ -160,12 +160,12 @@ namespace Velletec.Library.Utils2.BankTransfers.Engine
         {
             get
             {
-                return mTabelatKontrahent;
+                return mTabelaKontrahent;
             }
             set
             {
                 if (value.Length <= 4)
-                    mTabelatKontrahent = value;
+                    mTabelaKontrahent = value;
                 else
                     throw new TransferDataException(" Błąd przy zapisywaniu kontrahenta.\n  Zbyt duża tabela danych. ");
             }
@@ -199,8 +199,8 @@ namespace Velletec.Library.Utils2.BankTransfers.Engine
                 {
                     try
                     {
-                        decimal Test = decimal.Parse(value);
-                        mKwota = Decimal.Round(Test, 2).ToString().Replace(",", ".");
+                        decimal kwota = decimal.Parse(value);
+                        mKwota = Decimal.Round(kwota, 2).ToString().Replace(",", ".");
                     }
                     catch (Exception ex)
                     {

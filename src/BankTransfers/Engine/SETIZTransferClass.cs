@@ -10,7 +10,7 @@ namespace Velletec.Library.Utils2.BankTransfers.Engine
 
         string mDataPlatnosci;
         private string mSkrotWaluty = "PLN";
-        private string[] mTabelatKontrahent = new string[2];
+        private string[] mTabelaKontrahent = new string[2];
         public string SkrotWaluty { get { return mSkrotWaluty; } }
         public string DataPlatnosci { get { return mDataPlatnosci; } set { mDataPlatnosci = value; } }
         public override string NumerRachunkuKontrahenta
@@ -138,12 +138,12 @@ namespace Velletec.Library.Utils2.BankTransfers.Engine
         {
             get
             {
-                return mTabelatKontrahent;
+                return mTabelaKontrahent;
             }
             set
             {
                 if (value.Length <= 3)
-                    mTabelatKontrahent = value;
+                    mTabelaKontrahent = value;
                 else
                     throw new TransferDataException(" Błąd przy zapisywaniu kontrahenta.\n  Zbyt duża tabela danych. ");
             }
@@ -162,8 +162,8 @@ namespace Velletec.Library.Utils2.BankTransfers.Engine
                 {
                     try
                     {
-                        decimal Test = decimal.Parse(value);
-                        mKwota = Decimal.Round(Test, 2).ToString().Replace(",", ".");
+                        decimal kwota = decimal.Parse(value);
+                        mKwota = Decimal.Round(kwota, 2).ToString().Replace(",", ".");
                     }
                     catch (Exception ex)
                     {
