@@ -24,9 +24,9 @@ namespace Velletec.Library.Utils2.SIMP.Readers
 
             Excerpt = new Excerpt();
 
-            using (var excerptReader = new FileStream(excerptFilePath, FileMode.Open, FileAccess.Read))
+            using (var fileStream = new FileStream(excerptFilePath, FileMode.Open, FileAccess.Read))
             {
-                using (var reader = new StreamReader(excerptReader, Encoding.Default))
+                using (var reader = new StreamReader(fileStream, Encoding.Default))
                 {
                     string excerptText = reader.ReadToEnd();
                     MatchCollection matchCollection = Regex.Matches(excerptText, ":20:STARTDISP\\s" + Environment.NewLine +

@@ -16,9 +16,9 @@ namespace Velletec.Library.Utils2.SIMP.Readers
             }
 
             Excerpt = new Excerpt();
-            using (var excerptReader = new FileStream(excerptFilePath, FileMode.Open, FileAccess.Read))
+            using (var fileStream = new FileStream(excerptFilePath, FileMode.Open, FileAccess.Read))
             {
-                using (var reader = new StreamReader(excerptReader, Encoding.Default))
+                using (var reader = new StreamReader(fileStream, Encoding.Default))
                 {
                     string line;
                     while ((line = reader.ReadLine()) != null)
