@@ -71,26 +71,26 @@ namespace Velletec.Library.Utils2.Calculators.InterestCalculator
             actualInterestRates.ResetActualRate();
             actualInterestRates.SetRateForDate(dayOfMaturity);
 
-            DateTime tempDate, leftDate = dayOfMaturity;
+            DateTime rightDate, leftDate = dayOfMaturity;
 
             do
             {
 
-                tempDate = dayOfPay;
+                rightDate = dayOfPay;
 
                 // The segment end is the earliest of the exclusive end and the three next-change
                 // dates. On a tie the lower position wins, so the end beats any change. SetRate
-                // lowers tempDate only when a change date is strictly earlier.
-                switch (GetPositionOfMinElement(tempDate, interestRates.NextRateDate, extensionRates.NextRateDate, actualInterestRates.NextRateDate))
+                // lowers rightDate only when a change date is strictly earlier.
+                switch (GetPositionOfMinElement(rightDate, interestRates.NextRateDate, extensionRates.NextRateDate, actualInterestRates.NextRateDate))
                 {
                     case 1:
-                        SetRate(interestRates, ref tempDate);
+                        SetRate(interestRates, ref rightDate);
                         break;
                     case 2:
-                        SetRate(extensionRates, ref tempDate);
+                        SetRate(extensionRates, ref rightDate);
                         break;
                     case 3:
-                        SetRate(actualInterestRates, ref tempDate);
+                        SetRate(actualInterestRates, ref rightDate);
                         break;
                     case 0:
                         break;
@@ -100,7 +100,7 @@ namespace Velletec.Library.Utils2.Calculators.InterestCalculator
                 // cursors and leftDate still advance past that period.
                 if (!(actualInterestRates.ActualRate is BreakRate))
                 {
-                    TimeInterval differenceTime = new TimeInterval(leftDate, tempDate.AddDays(-1));
+                    TimeInterval differenceTime = new TimeInterval(leftDate, rightDate.AddDays(-1));
 
                     // When the change list is on an UnchangedRate, the base interest rate applies.
                     Rate actualRate = actualInterestRates.ActualRate is UnchangedRate ? interestRates.ActualRate : actualInterestRates.ActualRate;
@@ -121,14 +121,14 @@ namespace Velletec.Library.Utils2.Calculators.InterestCalculator
 
                 // All three cursors move to the segment end, so the next pass sees the changes
                 // after it.
-                interestRates.SetRateForDate(tempDate);
-                extensionRates.SetRateForDate(tempDate);
-                actualInterestRates.SetRateForDate(tempDate);
+                interestRates.SetRateForDate(rightDate);
+                extensionRates.SetRateForDate(rightDate);
+                actualInterestRates.SetRateForDate(rightDate);
 
-                leftDate = tempDate;
+                leftDate = rightDate;
 
 
-            } while (tempDate < dayOfPay);
+            } while (rightDate < dayOfPay);
 
             return accruedInterest;
         }
