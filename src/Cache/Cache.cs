@@ -50,18 +50,18 @@ namespace Velletec.Library.Utils2.Cache
             CallGarbageCollector(false);
             LastRequestTime = DateTime.Now;
 
-            CachedObject<TValue> tempCachedObject = null;
+            CachedObject<TValue> cachedObject = null;
 
             try
             {
                 lock (_locker)
                 {
-                    tempCachedObject = _dictionaryCache[key];
+                    cachedObject = _dictionaryCache[key];
                 }
 
-                if (TouchUsedObject && tempCachedObject.CreateDate + LifeExpectancy >= LastRequestTime)
+                if (TouchUsedObject && cachedObject.CreateDate + LifeExpectancy >= LastRequestTime)
                 {
-                    tempCachedObject.CreateDate = LastRequestTime;
+                    cachedObject.CreateDate = LastRequestTime;
                 }
             }
             catch (Exception)
@@ -69,14 +69,14 @@ namespace Velletec.Library.Utils2.Cache
             }
 
             //proba drugi raz, z ewentualnym zrealizowaniem zapytania do providera
-            if (forceRefresh || tempCachedObject == null || tempCachedObject.CreateDate + LifeExpectancy < DateTime.Now)
+            if (forceRefresh || cachedObject == null || cachedObject.CreateDate + LifeExpectancy < DateTime.Now)
             {
-                tempCachedObject = new CachedObject<TValue>(ValueProvider.Get<TValue>(key));
+                cachedObject = new CachedObject<TValue>(ValueProvider.Get<TValue>(key));
                 try
                 {
                     lock (_locker)
                     {
-                        _dictionaryCache[key] = tempCachedObject;
+                        _dictionaryCache[key] = cachedObject;
                     }
                 }
                 catch (KeyNotFoundException)
@@ -85,33 +85,33 @@ namespace Velletec.Library.Utils2.Cache
                     {
                         lock (_locker)
                         {
-                            _dictionaryCache.Add(key, tempCachedObject);
+                            _dictionaryCache.Add(key, cachedObject);
                         }
                     }
                     catch (ArgumentException) { } //inny wątek dodał ten obiekt
                 }
             }
 
-            return tempCachedObject.Value;
+            return cachedObject.Value;
         }
 
         public virtual TimeSpan? GetLifeTime(object key)
         {
-            CachedObject<TValue> tempCachedObject = null;
+            CachedObject<TValue> cachedObject = null;
             try
             {
                 lock (_locker)
                 {
-                    tempCachedObject = _dictionaryCache[key];
+                    cachedObject = _dictionaryCache[key];
                 }
 
                 if (TouchUsedObject)
                 {
-                    tempCachedObject.CreateDate = DateTime.Now;
+                    cachedObject.CreateDate = DateTime.Now;
                     return LifeExpectancy;
                 }
 
-                return tempCachedObject.CreateDate + LifeExpectancy - DateTime.Now;
+                return cachedObject.CreateDate + LifeExpectancy - DateTime.Now;
             }
             catch (Exception)
             {

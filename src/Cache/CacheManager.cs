@@ -112,20 +112,20 @@ namespace Velletec.Library.Utils2.Cache
             {
                 if (!_cacheList.ContainsKey(cacheKey))
                 {
-                    CacheConfiguration tempCacheConfiguration = null;
+                    CacheConfiguration cacheConfiguration = null;
                     if (_cacheConfigurationList.ContainsKey(cacheKey))
                     {
-                        tempCacheConfiguration = _cacheConfigurationList[cacheKey];
+                        cacheConfiguration = _cacheConfigurationList[cacheKey];
                     }
                     else
                     {
-                        tempCacheConfiguration = DefaultCacheConfiguration;
+                        cacheConfiguration = DefaultCacheConfiguration;
                     }
 
-                    _cacheList.Add(cacheKey, new Cache<TValue>(tempCacheConfiguration.LifeExpectancy != null ? tempCacheConfiguration.LifeExpectancy.Value : DefaultCacheConfiguration.LifeExpectancy.Value,
-                                                       tempCacheConfiguration.GarbageCollectorInterval != null ? tempCacheConfiguration.GarbageCollectorInterval.Value : DefaultCacheConfiguration.GarbageCollectorInterval.Value,
-                                                       tempCacheConfiguration.ValueProvider != null ? tempCacheConfiguration.ValueProvider : DefaultCacheConfiguration.ValueProvider,
-                                                       tempCacheConfiguration.TouchUsedObject != null ? tempCacheConfiguration.TouchUsedObject.Value : _defaultCacheConfiguration != null && _defaultCacheConfiguration.TouchUsedObject != null ? _defaultCacheConfiguration.TouchUsedObject.Value : false
+                    _cacheList.Add(cacheKey, new Cache<TValue>(cacheConfiguration.LifeExpectancy != null ? cacheConfiguration.LifeExpectancy.Value : DefaultCacheConfiguration.LifeExpectancy.Value,
+                                                       cacheConfiguration.GarbageCollectorInterval != null ? cacheConfiguration.GarbageCollectorInterval.Value : DefaultCacheConfiguration.GarbageCollectorInterval.Value,
+                                                       cacheConfiguration.ValueProvider != null ? cacheConfiguration.ValueProvider : DefaultCacheConfiguration.ValueProvider,
+                                                       cacheConfiguration.TouchUsedObject != null ? cacheConfiguration.TouchUsedObject.Value : _defaultCacheConfiguration != null && _defaultCacheConfiguration.TouchUsedObject != null ? _defaultCacheConfiguration.TouchUsedObject.Value : false
                                                   ));
                 }
             }
