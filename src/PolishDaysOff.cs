@@ -69,8 +69,8 @@ namespace Velletec.Library.Utils2 {
 			al.AddRange( PodajBozeCiala() );
 			al.AddRange( PodajPoniedzialkiSwiateczne() );
 			// dodajemy stale swieta, ktorych jeszcze nie ma na liscie
-			DateTime[] x = this.PodajStaleSwieta();
-			foreach(DateTime dzien in x) {
+			DateTime[] staleSwieta = this.PodajStaleSwieta();
+			foreach(DateTime dzien in staleSwieta) {
 				if(!al.Contains(dzien)) {
 					// nie ma takiego elementu
 					al.Add(dzien);
